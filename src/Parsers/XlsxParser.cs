@@ -4,7 +4,7 @@ using System;
 using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
-using Excel;
+using ExcelDataReader;
 using ProteinPhosphoList.Types;
 using System.Windows.Forms;
 using ProteinPhosphoList.UI;
@@ -287,7 +287,7 @@ namespace ProteinPhosphoList.Parsers
             if (reader.Read())
             {
                 return Enumerable.Range(0, reader.FieldCount)
-                  .Select(i => reader.GetString(i) ?? string.Empty)
+                  .Select(i => reader.GetValue(i)?.ToString() ?? string.Empty)
                   .ToList();
             }
             return null;
