@@ -68,6 +68,13 @@ namespace SpreadsheetLight.Charts
                 int index = column - Column1 - 1;
                 xml.Append("<c:ser><c:idx val=\"" + index + "\"/><c:order val=\"" + index + "\"/>");
                 xml.Append("<c:tx>" + Reference(sheet, Row1, column, Row1, false) + "</c:tx>");
+                // Fills are given outright: without a theme part, readers draw automatic ones
+                // empty. A bar series gets one colour, each pie slice its own.
+                if (bar)
+                    xml.Append(Fill(index));
+                else
+                    for (int point = 0; point < Row2 - Row1; point++)
+                        xml.Append("<c:dPt><c:idx val=\"" + point + "\"/>" + Fill(point) + "</c:dPt>");
                 xml.Append("<c:cat>" + Reference(sheet, Row1 + 1, Column1, Row2, false) + "</c:cat>");
                 xml.Append("<c:val>" + Reference(sheet, Row1 + 1, column, Row2, true) + "</c:val></c:ser>");
             }
@@ -89,6 +96,12 @@ namespace SpreadsheetLight.Charts
             xml.Append("</c:plotArea><c:legend><c:legendPos val=\"r\"/><c:overlay val=\"0\"/></c:legend>" +
                 "<c:plotVisOnly val=\"1\"/></c:chart></c:chartSpace>");
             return xml.ToString();
+        }
+
+        private static string Fill(int index)
+        {
+            string[] palette = { "4472C4", "ED7D31", "A5A5A5", "FFC000", "5B9BD5", "70AD47" };
+            return "<c:spPr><a:solidFill><a:srgbClr val=\"" + palette[index % palette.Length] + "\"/></a:solidFill></c:spPr>";
         }
 
         /// <summary>
