@@ -153,6 +153,17 @@ namespace ProteinPhosphoList
 
                 // read peptide list xlsx
                 peptides = parser.parseFile(out proteins);
+                // Accessions from the Filters tab keep only those proteins: other peptides are
+                // left out and a kept peptide's other accessions dropped. An empty box gives one
+                // empty string and filters nothing.
+                List<string> filter = (accessionsToFilter ?? new List<string>()).Select(q => q.Trim()).Where(q => q != "").ToList();
+                if (filter.Any())
+                {
+                    peptides = peptides.Where(q => q.Key.ProteinIndices.Any(acc => filter.Contains(acc.Trim())))
+                        .ToDictionary(q => q.Key, q => q.Value);
+                    foreach (Peptide peptide in peptides.Keys)
+                        peptide.ProteinIndices.RemoveAll(acc => !filter.Contains(acc.Trim()));
+                }
                 headers = parser.Headers;
                 ColumnArranger ca = new ColumnArranger(headers);
                 if (chooseColumns)
@@ -198,7 +209,7 @@ namespace ProteinPhosphoList
                 FastaParser fp = new FastaParser(PaMap.databasePath, worker);
                 try
                 {
-                    fp.setPAMapDirectory("./PositionAccessionMaps");
+                    fp.setPAMapDirectory(PaMap.paMapsPath);
                     positions = fp.parseFile();
 
                 }

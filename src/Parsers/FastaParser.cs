@@ -108,13 +108,14 @@ namespace ProteinPhosphoList.Parsers
         /// <returns>Char position of the current streamreader</returns>
         private int GetCharpos(StreamReader s)
         {
-            // Reads StreamReader's private buffer fields by reflection; this depends on those .NET
-            // Framework field names.
-            int baseCharPos = (int)s.GetType().InvokeMember("charPos",
+            // Reads StreamReader's private buffer fields by reflection: .NET Framework names them
+            // "charPos" and "charLen", Mono "_charPos" and "_charLen".
+            string prefix = s.GetType().GetField("charPos", BindingFlags.NonPublic | BindingFlags.Instance) == null ? "_" : "";
+            int baseCharPos = (int)s.GetType().InvokeMember(prefix + "charPos",
                     BindingFlags.DeclaredOnly | BindingFlags.NonPublic |
                     BindingFlags.Instance | BindingFlags.GetField |
                     BindingFlags.Public, null, s, null);
-            int charLen = (int)s.GetType().InvokeMember("charLen",
+            int charLen = (int)s.GetType().InvokeMember(prefix + "charLen",
                 BindingFlags.DeclaredOnly | BindingFlags.NonPublic |
                 BindingFlags.Instance | BindingFlags.GetField |
                 BindingFlags.Public, null, s, null);
