@@ -1085,7 +1085,7 @@ namespace ProteinPhosphoList.UI
                     nvc.Add("bgextenddb", comboExtend.SelectedValue.ToString());
                     nvc.Add("bgcentralres", key);
                 }
-                HttpUploadData("http://motif-x.med.harvard.edu/cgi-bin/multimotif-x.pl", list, nvc);
+                HttpUploadData(Properties.Settings.Default.MotifXUrl + "/cgi-bin/multimotif-x.pl", list, nvc);
             }
             // The temp file is deleted once after the loop, so it holds the last residue's motives
             // until then.
@@ -1181,7 +1181,7 @@ namespace ProteinPhosphoList.UI
                         }
                     }
                 }
-                Process.Start("http://motif-x.med.harvard.edu" + link);
+                Process.Start(Properties.Settings.Default.MotifXUrl + link);
             }
             catch (Exception)
             {
