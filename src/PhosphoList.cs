@@ -149,6 +149,7 @@ namespace ProteinPhosphoList
 
             try
             {
+                IParser.lineCounter = 0;
                 parser.parseFirstLine();
 
                 // read peptide list xlsx

@@ -151,8 +151,8 @@ namespace ProteinPhosphoList.Parsers
 
                     reversed = false;
 
-                    // lineCounter is shared across parsers, so this check refers to rows 3 and 4
-                    // only when it starts from zero before a parse.
+                    // lineCounter is shared across parsers; createList sets it to zero before each
+                    // parse, so this check refers to rows 3 and 4.
                     if (IParser.lineCounter == 3 || IParser.lineCounter == 4)
                     {
                         if (split[1].Equals("Accession"))
