@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Configuration;
+using System.Diagnostics;
 using System.Drawing;
 using ProteinPhosphoList;
 using ProteinPhosphoList.Types;
@@ -47,6 +48,18 @@ namespace ProteinPhosphoList
             }
 
             return columnName;
+        }
+
+        /// <summary>
+        /// Start information that hands a file or web address to the desktop's opener: the shell
+        /// on Windows. Mono's shell execute never reaches an opener on Linux, so there xdg-open is
+        /// started with the path, its backslashes turned into slashes.
+        /// </summary>
+        public static ProcessStartInfo desktopOpener(string pathOrUrl)
+        {
+            if (Environment.OSVersion.Platform != PlatformID.Unix)
+                return new ProcessStartInfo(pathOrUrl);
+            return new ProcessStartInfo("xdg-open", "\"" + pathOrUrl.Replace('\\', '/') + "\"");
         }
 
         public static Color modToColor(Modification mod)

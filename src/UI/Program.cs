@@ -393,7 +393,7 @@ namespace ProteinPhosphoList.UI
                 return;
             }
             Process p = new Process();
-            ProcessStartInfo psi = new ProcessStartInfo(lboxFiles.SelectedItem.ToString());
+            ProcessStartInfo psi = Helper.desktopOpener(lboxFiles.SelectedItem.ToString());
             p.StartInfo = psi;
             p.Start();
         }
@@ -889,7 +889,7 @@ namespace ProteinPhosphoList.UI
                 if (result == DialogResult.Yes)
                 {
                     Process p = new Process();
-                    ProcessStartInfo psi = new ProcessStartInfo(outputPath);
+                    ProcessStartInfo psi = Helper.desktopOpener(outputPath);
                     p.StartInfo = psi;
                     p.Start();
                 }
@@ -1181,7 +1181,7 @@ namespace ProteinPhosphoList.UI
                         }
                     }
                 }
-                Process.Start(Properties.Settings.Default.MotifXUrl + link);
+                Process.Start(Helper.desktopOpener(Properties.Settings.Default.MotifXUrl + link));
             }
             catch (Exception)
             {
