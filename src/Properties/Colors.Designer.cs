@@ -12,7 +12,7 @@ namespace ProteinPhosphoList.Properties {
     
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Editors.SettingsDesigner.SettingsSingleFileGenerator", "17.0.0.0")]
-    internal sealed partial class Colors : MonoSettingsBase {
+    internal sealed partial class Colors : global::System.Configuration.ApplicationSettingsBase {
         
         private static Colors defaultInstance = ((Colors)(global::System.Configuration.ApplicationSettingsBase.Synchronized(new Colors())));
         
