@@ -1,0 +1,208 @@
+using System;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using ProteinPhosphoList.Types;
+using ProteinPhosphoList.UI;
+using Xunit;
+
+namespace ProteinPhosphoList.Tests
+{
+    /// <summary>
+    /// The Run button on the sample export: SPTESGLLSR lies on two proteins, SPVLSR twice on one,
+    /// AQSPTPEK and SGSYTRPLSR carry only ambiguous sites, QSVTNK one localized site.
+    /// </summary>
+    public class RunTests
+    {
+        private static readonly string Fasta = Path.Combine(MainWindow.Data, "sample.fasta");
+        private static readonly string[] Starts = { "5", "8", "15", "16", "18", "24", "29" };
+
+        [Fact]
+        public void CsvExportGivesTheResultList()
+        {
+            MainWindow.Run(window =>
+            {
+                window.Choose(Fasta, Path.Combine(MainWindow.Data, "sample.csv"));
+                string result = window.Run();
+
+                Assert.Contains("The result file has been created. Do you wish to open it?", window.Messages);
+                Assert.Single(window.Get<ListBox>("lboxFiles").Items.Cast<string>(), path => File.Exists(path) && path.EndsWith("sample_ResultList.xlsx"));
+                var file = new ResultFile(result);
+                Assert.Equal(new[] { "ProteinModificationList", "Statistics" }, file.Sheets.Keys);
+                Assert.Equal(Starts, file.Column("ProteinModificationList", "Peptide Start in Protein"));
+                Assert.Equal(new[] { "P12345", "O11111", "Q67890", "P12345", "O11111", "P12345", "Q67890" },
+                    file.Column("ProteinModificationList", "Protein Accession"));
+                Assert.Equal("S(30): 100", file.Column("ProteinModificationList", "Site Probabilities on Protein Level")[6]);
+
+                // Rows are coloured by placement: several proteins, several positions, one
+                // localized site, nothing localized.
+                Assert.Equal("lighttrellis FF00BFFF", file.Fill("ProteinModificationList", "A2"));
+                Assert.Equal("lighttrellis FF32CD32", file.Fill("ProteinModificationList", "A3"));
+                Assert.Equal("solid FFD3D3D3", file.Fill("ProteinModificationList", "A8"));
+                Assert.Equal("none FFFFFFFF", file.Fill("ProteinModificationList", "A5"));
+                // The localized serine is drawn in the modification's colour.
+                Assert.Equal(new[] { "Q ", "S FFFF0000", "V ", "T ", "N ", "K " }, file.Runs("ProteinModificationList", "D8"));
+
+                Assert.Equal(new[] { "Phospho", "16", "16" }, file.Sheets["Statistics"][2].Skip(1).Take(3));
+                Assert.Equal(2, file.Charts("Statistics"));
+            });
+        }
+
+        [Fact]
+        public void XlsxExportGivesTheSameList()
+        {
+            MainWindow.Run(window =>
+            {
+                window.Choose(Fasta, Path.Combine(MainWindow.Data, "sample.xlsx"));
+                var file = new ResultFile(window.Run());
+
+                Assert.Equal(Starts, file.Column("ProteinModificationList", "Peptide Start in Protein"));
+                Assert.Equal("2", file.Column("ProteinModificationList", "Charge")[0]);
+                Assert.Equal(2, file.Charts("Statistics"));
+            });
+        }
+
+        [Fact]
+        public void CollectedMotivesGoToSheetNetworkinFilesAndTab()
+        {
+            MainWindow.Run(window =>
+            {
+                window.Choose(Fasta, Path.Combine(MainWindow.Data, "sample.csv"));
+                window.Get<CheckBox>("cboxMotives").Checked = true;
+                var file = new ResultFile(window.Run());
+
+                Assert.Equal(new[] { "ProteinModificationList", "Motives", "Statistics" }, file.Sheets.Keys);
+                Assert.Equal(new[] { "MSKRSPTESGLL", "EKGGDSRSPTESGLL", "MGGSTPRSPVLSRST", "LSRSTPRSPVLSRKE", "SRLLLRQSVTNKEEF" },
+                    file.Column("Motives", "Modificationsite Region"));
+                string basePath = Path.Combine(window.Output, "sample_ResultList");
+                Assert.Equal(new[] { "Q67890\t30\tS" }, File.ReadAllLines(basePath + ".tsv"));
+                Assert.Equal(new[] { ">Q67890", "MAQSPTPEKGGDSRSPTESGLLSRLLLRQSVTNKEEF" }, File.ReadAllLines(basePath + ".fasta"));
+                // Only the motive of a peptide on one position of one protein is offered for Motif-X.
+                var grid = window.Get<DataGridView>("dataGridViewMotives");
+                Assert.Equal("S", grid.Columns[0].Name);
+                Assert.Equal("SRLLLRQSVTNKEEF", grid.Rows[0].Cells[0].Value);
+            });
+        }
+
+        [Fact]
+        public void ChosenColumnsAreTheOnlyOnesWritten()
+        {
+            MainWindow.Run(window =>
+            {
+                window.Choose(Fasta, Path.Combine(MainWindow.Data, "sample.csv"));
+                window.Get<CheckBox>("cboxColumnChooser").Checked = true;
+                window.OnDialog = form =>
+                {
+                    var arranger = (ColumnArranger)form;
+                    foreach (HeadingItem item in arranger.headingItemBindingSource)
+                        if (item.Title == "Charge" || item.Title == "Protein Name" || item.Title == "Modifications")
+                            item.View = false;
+                    arranger.AcceptButton.PerformClick();
+                };
+                var file = new ResultFile(window.Run());
+
+                // The computed columns cannot be left out, the input ones can.
+                Assert.Equal(new[] { "Protein Accession", "Protein Name", "Peptide Start in Protein", "Peptide Sequence",
+                    "Site Probabilities on Protein Level", "Modifications above Ambiguity", "Protein Group Accessions",
+                    "Sequence", "Phospho Site Probabilities", "MH+ [Da]" }, file.Sheets["ProteinModificationList"][0]);
+                Assert.Equal("1127.51", file.Column("ProteinModificationList", "MH+ [Da]")[0]);
+            });
+        }
+
+        [Fact]
+        public void AccessionFilterKeepsOnlyThoseProteins()
+        {
+            MainWindow.Run(window =>
+            {
+                window.Choose(Fasta, Path.Combine(MainWindow.Data, "sample.csv"));
+                window.Type("tbAccessionFilter", "Q67890");
+                var file = new ResultFile(window.Run());
+
+                Assert.Equal(new[] { "Q67890", "Q67890" }, file.Column("ProteinModificationList", "Protein Accession"));
+                Assert.Equal(new[] { "15", "29" }, file.Column("ProteinModificationList", "Peptide Start in Protein"));
+            });
+        }
+
+        [Fact]
+        public void PositionAccessionMapIsWrittenBesideTheExeAndReused()
+        {
+            string database = Path.Combine(Temp.Folder(), "maps" + Guid.NewGuid().ToString("N") + ".fasta");
+            File.Copy(Fasta, database);
+            string maps = Path.Combine(Application.StartupPath, "PositionAccessionMaps");
+            string mapName = Path.GetFileNameWithoutExtension(database) + " " + File.GetLastWriteTime(database).ToString("yyyy-MM-dd HH-mm") + ".csv";
+            string workingDirectory = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = Temp.Folder();
+            try
+            {
+                MainWindow.Run(window =>
+                {
+                    window.Choose(database, Path.Combine(MainWindow.Data, "sample.csv"));
+                    window.Run();
+                    string map = Path.Combine(maps, mapName);
+                    Assert.Equal(new[] { ">sp|P12345|PROT1_HUMAN Protein one OS=Homo sapiens,0",
+                        ">sp|Q67890|PROT2_HUMAN Protein two OS=Homo sapiens,97",
+                        ">sp|O11111|PROT3_HUMAN Protein three OS=Homo sapiens,186" }, File.ReadAllLines(map));
+
+                    // A second run reads the map instead of writing it again.
+                    File.SetLastWriteTime(map, new DateTime(2001, 1, 1));
+                    var file = new ResultFile(window.Run());
+                    Assert.Equal(new DateTime(2001, 1, 1), File.GetLastWriteTime(map));
+                    Assert.Equal(Starts, file.Column("ProteinModificationList", "Peptide Start in Protein"));
+
+                    string[] listed = null;
+                    window.OnDialog = form =>
+                    {
+                        listed = form.Controls.OfType<ListBox>().Single().Items.Cast<string>().ToArray();
+                        form.Close();
+                    };
+                    window.Click("browsePositionAccessionMapsToolStripMenuItem_Click");
+                    Assert.Contains(mapName, listed);
+                });
+            }
+            finally
+            {
+                Environment.CurrentDirectory = workingDirectory;
+            }
+        }
+
+        [Fact]
+        public void CancelStopsTheRun()
+        {
+            string input = Temp.File("psms.csv", File.ReadAllText(Path.Combine(MainWindow.Data, "sample.csv")).Replace("MH+ [Da]", "# PSMs"));
+            MainWindow.Run(window =>
+            {
+                window.Choose(Fasta, input);
+                // While the run asks about peptide groups, the user presses Cancel, then goes on.
+                window.Answer = message =>
+                {
+                    if (!message.StartsWith("Peptide groups"))
+                        return null;
+                    window.Form.Invoke((Action)(() => window.Click("btnCancel_Click")));
+                    return "Yes";
+                };
+                string result = window.Run();
+
+                Assert.Equal("The operation has been interrupted.", window.Messages.Last());
+                Assert.False(File.Exists(result));
+                Assert.True(window.Get<Button>("btnRun").Enabled);
+            });
+        }
+
+        [Fact]
+        public void UnexpectedErrorIsReportedAndTheWindowStaysUsable()
+        {
+            string input = Temp.File("text.csv", File.ReadAllText(Path.Combine(MainWindow.Data, "sample.csv")).Replace("\t3\t", "\tthree\t"));
+            MainWindow.Run(window =>
+            {
+                window.Choose(Fasta, input);
+                string result = window.Run();
+
+                Assert.Contains(window.Messages, message => message.StartsWith("System.ArgumentException") && message.Contains("three"));
+                Assert.False(File.Exists(result));
+                Assert.True(window.Get<Button>("btnRun").Enabled);
+                Assert.True(window.Get<TextBox>("tboxDatabase").Enabled && !window.Get<TextBox>("tboxDatabase").ReadOnly);
+            });
+        }
+    }
+}
