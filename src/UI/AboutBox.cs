@@ -66,14 +66,14 @@ namespace ProteinPhosphoList.UI
             //
             this.labelDescription.Location = new Point(12, 60);
             this.labelDescription.Name = "labelDescription";
-            this.labelDescription.Size = new Size(360, 40);
+            this.labelDescription.Size = new Size(360, 60);
             this.labelDescription.Text = "Places the modified peptides of a proteomics export on the proteins of a FASTA " +
                 "database and writes the modification sites per protein, with statistics and motives, to a spreadsheet.";
             //
             // btnOk
             //
             this.btnOk.DialogResult = DialogResult.OK;
-            this.btnOk.Location = new Point(297, 110);
+            this.btnOk.Location = new Point(297, 128);
             this.btnOk.Name = "btnOk";
             this.btnOk.Size = new Size(75, 24);
             this.btnOk.TabIndex = 0;
@@ -84,7 +84,7 @@ namespace ProteinPhosphoList.UI
             //
             this.AcceptButton = this.btnOk;
             this.BackColor = Color.GhostWhite;
-            this.ClientSize = new Size(384, 146);
+            this.ClientSize = new Size(384, 164);
             this.Controls.Add(this.labelProductName);
             this.Controls.Add(this.labelVersion);
             this.Controls.Add(this.labelDescription);
