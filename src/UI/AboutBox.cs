@@ -11,7 +11,6 @@ namespace ProteinPhosphoList.UI
     public class AboutBox : Form
     {
         #region fields
-        private System.ComponentModel.IContainer components = null;
         private Label labelProductName;
         private Label labelVersion;
         private Label labelDescription;
@@ -25,18 +24,6 @@ namespace ProteinPhosphoList.UI
         }
 
         #region designer
-        /// <summary>
-        /// Release used resources.
-        /// </summary>
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && components != null)
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
-        }
-
         /// <summary>
         /// Build the controls of the dialog.
         /// </summary>

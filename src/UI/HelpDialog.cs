@@ -9,7 +9,6 @@ namespace ProteinPhosphoList.UI
     public class HelpDialog : Form
     {
         #region fields
-        private System.ComponentModel.IContainer components = null;
         private TextBox tboxHelp;
         #endregion
 
@@ -19,18 +18,6 @@ namespace ProteinPhosphoList.UI
         }
 
         #region designer
-        /// <summary>
-        /// Release used resources.
-        /// </summary>
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && components != null)
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
-        }
-
         /// <summary>
         /// Build the controls of the dialog.
         /// </summary>

@@ -14,7 +14,6 @@ namespace ProteinPhosphoList.UI
         #region fields
         private string paMapsPath;
 
-        private System.ComponentModel.IContainer components = null;
         private ListBox lboxMaps;
         private Button btnClose;
         #endregion
@@ -38,18 +37,6 @@ namespace ProteinPhosphoList.UI
         }
 
         #region designer
-        /// <summary>
-        /// Release used resources.
-        /// </summary>
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && components != null)
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
-        }
-
         /// <summary>
         /// Build the controls of the dialog.
         /// </summary>
