@@ -494,11 +494,11 @@ namespace ProteinPhosphoList
                                 siteProbabilitiesOutput += transformedSite + ": " + pairMap.Value;
                                 if (pairMap.Value >= Properties.Settings.Default.UpperAmbiguity * 100)
                                 {
-                                    aboveAmbiguity += transformedSite + ": " + pairMap.Value;
-                                    if (!(mapElements == probabilityMap.Count))
+                                    if (aboveAmbiguity.Length > 0)
                                     {
                                         aboveAmbiguity += "; ";
                                     }
+                                    aboveAmbiguity += transformedSite + ": " + pairMap.Value;
                                 }
                                 mapElements++;
                                 if (!(mapElements == probabilityMap.Count))
@@ -559,8 +559,8 @@ namespace ProteinPhosphoList
                 // set your collumn that should be frozen in case of a scroll
                 // last cell is your header row and your right column
                 int proteinNameCol = headerToHeadingItem["Protein Name"].OutputPosition;
-                // Freezes the header row and the leftmost Count columns.
-                sl.FreezePanes(1, headerToHeadingItem.Count);
+                // Freezes the header row and the columns up to Protein Name.
+                sl.FreezePanes(1, proteinNameCol + 1);
 
                 // auto fit all columns for better readibility
                 sl.AutoFitColumn(1, headerToHeadingItem.Count);
@@ -680,8 +680,7 @@ namespace ProteinPhosphoList
                             // The loop expects Modifications to hold one slot per residue plus one
                             // slot at each end, so slot k styles character k-1 of the cell.
                             // Example: an 8-residue peptide has 10 slots and k runs from 1 to 8.
-                            // Only residues are appended, so the " (1)" and " (2)" suffixes
-                            // disappear from the cell once it is rewritten.
+                            // The " (1)" and " (2)" suffixes are appended after the residues.
                             for (int c_stringPos = 1; c_stringPos < peptide.Modifications.Length - 1; c_stringPos++)
                             {
                                 Modification tempMod = peptide.Modifications[c_stringPos];
@@ -702,6 +701,8 @@ namespace ProteinPhosphoList
                                 }
                             }
 
+                            if (tempString.Length > peptide.Sequence.Length)
+                                rst.AppendText(tempString.Substring(peptide.Sequence.Length));
                             // update cell in the workbook with formatting
                             sl.SetCellValue(line_in_file, columnCounter, rst);
 
@@ -760,7 +761,7 @@ namespace ProteinPhosphoList
                     DataTable motivesTable = new DataTable("Motives");
                     motivesTable.Columns.Add("Accession", typeof(string));
                     motivesTable.Columns.Add("Modificationsite Region");
-                    motivesTable.Columns.Add("Highest Probability (%", typeof(double));
+                    motivesTable.Columns.Add("Highest Probability (%)", typeof(double));
 
                     foreach (MotiveEntry entry in motives)
                     {
@@ -783,9 +784,7 @@ namespace ProteinPhosphoList
                         SLRstType rst = new SLRstType();
                         for (int i = 0; i < region.Length; i++)
                         {
-                            // This test is strictly greater, so a site exactly at the threshold
-                            // stays plain here.
-                            if (entry.modifications.ContainsKey(i) && entry.modifications[i].Probability > Properties.Settings.Default.UpperAmbiguity * 100)
+                            if (entry.modifications.ContainsKey(i) && entry.modifications[i].Probability >= Properties.Settings.Default.UpperAmbiguity * 100)
                             {
                                 rst.AppendText(region.Substring(i, 1), Helper.modToFont(entry.modifications[i], true));
                             }
@@ -815,7 +814,8 @@ namespace ProteinPhosphoList
         }
 
         /// <summary>
-        /// Equality, used by motives.Contains, compares region, probability and modifications.
+        /// Equality, used by motives.Contains, compares region, probability and the modifications
+        /// by offset and entry.
         /// Accession and position take no part.
         /// </summary>
         private struct MotiveEntry : IEquatable<MotiveEntry>
@@ -849,7 +849,7 @@ namespace ProteinPhosphoList
                 if (!this.probability.Equals(rhs.probability))
                     retVal = false;
 
-                if (!this.modifications.Equals(rhs.modifications))
+                if (this.modifications.Count != rhs.modifications.Count || this.modifications.Except(rhs.modifications).Any())
                     retVal = false;
 
                 return retVal;
@@ -1712,7 +1712,7 @@ namespace ProteinPhosphoList
                 fs.Seek(position, SeekOrigin.Begin);
 
                 // read in name of protein
-                for (current = (char)fs.ReadByte(); !current.Equals('\n') && !current.Equals('\r') && fs.Position != fs.Length; current = (char)fs.ReadByte())
+                for (current = (char)fs.ReadByte(); !current.Equals('\n') && !current.Equals('\r') && current != '\uffff'; current = (char)fs.ReadByte())
                 {
                     if (!current.Equals('\n') && !current.Equals('\r'))
                     {
@@ -1729,10 +1729,11 @@ namespace ProteinPhosphoList
                 }
 
                 // read in protein-data until new header starts
-                for (; !current.Equals('>') && fs.Position != fs.Length; current = (char)fs.ReadByte())
+                for (; !current.Equals('>') && current != '\uffff'; current = (char)fs.ReadByte())
                 {
                     // The first char here is the line break that ended the header. Line breaks are
-                    // dropped, and reading stops at the next '>' or at the end of the file.
+                    // dropped, and reading stops at the next '>' or at the end of the file, where
+                    // ReadByte gives -1, that is '\uffff'.
                     if (!current.Equals('\n') && !current.Equals('\r'))
                     {
                         protein += current.ToString();

@@ -80,6 +80,11 @@ namespace ProteinPhosphoList.Tests
             });
         }
 
+        public double FrozenColumns(string sheet)
+        {
+            return Open(sheet, (workbook, part) => part.Worksheet.Descendants<Pane>().Single().HorizontalSplit.Value);
+        }
+
         public int Charts(string sheet)
         {
             return Open(sheet, (workbook, part) => part.DrawingsPart?.ChartParts.Count() ?? 0);

@@ -86,6 +86,42 @@ namespace ProteinPhosphoList.Tests
         }
 
         [Fact]
+        public void MotivesAndRowsFollowTheLocalizedSites()
+        {
+            // No final line break: TPSLLEK ends on the database's last byte. AASPEK comes twice,
+            // with two charges; SGSPVK lies twice on P11111; S(3) of TPSLLEK is exactly at 95 %.
+            string fasta = Temp.File("db.fasta", ">sp|P11111|PROTA_HUMAN Protein A\nMAEKRSPTSGSLLERKAASPEKRSTPSGSPVKLLSGSPVKEE\n"
+                + ">sp|P22222|PROTB_HUMAN Protein B\nMKGGDERTPSLLEK");
+            string input = Temp.File("sites.txt", "Protein Group Accessions\tSequence\tModifications\tPhospho Site Probabilities\tCharge\n"
+                + "P11111\tAASPEK\tS3(Phospho)\tS(3): 100.0\t2\n"
+                + "P11111\tAASPEK\tS3(Phospho)\tS(3): 100.0\t3\n"
+                + "P11111\tSGSPVK\tS1(Phospho); S3(Phospho)\tS(1): 100.0; S(3): 96.0; T(5): 4.0\t2\n"
+                + "P22222\tTPSLLEK\tS3(Phospho)\tS(3): 95.0\t2\n");
+            MainWindow.Run(window =>
+            {
+                window.Choose(fasta, input);
+                window.Get<CheckBox>("cboxMotives").Checked = true;
+                var file = new ResultFile(window.Run());
+
+                Assert.Equal(new[] { "TPSLLEK", "AASPEK", "AASPEK", "SGSPVK (2)", "SGSPVK (2)" }, file.Column("ProteinModificationList", "Peptide Sequence"));
+                Assert.Equal("S(27): 100; S(29): 96", file.Column("ProteinModificationList", "Modifications above Ambiguity")[3]);
+                Assert.Equal(2, file.FrozenColumns("ProteinModificationList"));
+
+                Assert.Equal(new[] { "LLERKAASPEKRSTP", "PEKRSTPSGSPVKLL", "KRSTPSGSPVKLLSG", "GSPVKLLSGSPVKEE", "PVKLLSGSPVKEE", "GGDERTPSLLEK" },
+                    file.Column("Motives", "Modificationsite Region"));
+                Assert.Equal("100", file.Column("Motives", "Highest Probability (%)")[0]);
+                // The localized residues of each window are marked, a site at the bound too.
+                Func<int, string> marked = row => string.Concat(file.Runs("Motives", "B" + row).Select(run => run.EndsWith(" ") ? "." : run.Substring(0, 1)));
+                Assert.Equal(".......S.......", marked(2));
+                Assert.Equal(".......S.S.....", marked(3));
+                Assert.Equal(".......S....", marked(7));
+                // The charge duplicate offers its window to Motif-X once.
+                var grid = window.Get<DataGridView>("dataGridViewMotives");
+                Assert.Equal(new[] { "LLERKAASPEKRSTP" }, grid.Rows.Cast<DataGridViewRow>().Where(row => !row.IsNewRow).Select(row => row.Cells[0].Value));
+            });
+        }
+
+        [Fact]
         public void ChosenColumnsAreTheOnlyOnesWritten()
         {
             MainWindow.Run(window =>

@@ -93,31 +93,32 @@ namespace ProteinPhosphoList.Types
                         int pepPosition = peptidesKey;
                         for (int i = 1; i <= pep.Sequence.Length; i++)
                         {
+                            // Peptide keys and pepPosition are 1-based, start is 0-based.
                             // Probabilities are on a 0-100 scale, so UpperAmbiguity is scaled by
                             // 100 to compare.
-                            if(pepPosition++ >= start && pep.Modifications[i] != null && pep.Modifications[i].Probability >= Properties.Settings.Default.UpperAmbiguity * 100)
+                            if(pepPosition++ > start && pep.Modifications[i] != null && pep.Modifications[i].Probability >= Properties.Settings.Default.UpperAmbiguity * 100)
                             {
-                                if (!(peptidesKey - start + i-1 > length))
+                                if (!(peptidesKey - start + i - 2 >= length))
                                 {
                                     // An offset already filled by another peptide is kept; only a
                                     // different title or probability is counted.
-                                    if (modifications.ContainsKey(peptidesKey - start + i - 1)) 
+                                    if (modifications.ContainsKey(peptidesKey - start + i - 2)) 
                                     {
-                                        if (!modifications[peptidesKey - start + i - 1].Title.Equals(pep.Modifications[i].Title))
+                                        if (!modifications[peptidesKey - start + i - 2].Title.Equals(pep.Modifications[i].Title))
                                         {
                                             missmatch++;
-                                            Console.WriteLine(modifications[peptidesKey - start + i - 1]);
+                                            Console.WriteLine(modifications[peptidesKey - start + i - 2]);
                                             Console.WriteLine(pep.Modifications[i]);
                                             Console.WriteLine("-----------------------");
                                         }
-                                        else if (!(modifications[peptidesKey - start + i - 1].Probability.Equals(pep.Modifications[i].Probability)))
+                                        else if (!(modifications[peptidesKey - start + i - 2].Probability.Equals(pep.Modifications[i].Probability)))
                                         {
                                             diffProb++;
                                         }
                                     }
                                     else
                                     {
-                                        modifications.Add(peptidesKey - start + i - 1, pep.Modifications[i]);
+                                        modifications.Add(peptidesKey - start + i - 2, pep.Modifications[i]);
                                     }
                                 }
                             }
