@@ -138,7 +138,7 @@ namespace ProteinPhosphoList
             IParser parser = null;
 
             // check file extension and create parser for file type
-            if (Path.GetExtension(inputfilePath).Contains("xlsx"))
+            if (Path.GetExtension(inputfilePath).Contains("xls"))
             {
                 parser = new XlsxParser(inputfilePath, headerAcc, headerSeq, headerPRS, headerMod, caller, worker);
             }

@@ -27,17 +27,25 @@ namespace ProteinPhosphoList.Tests
             return parser.parseFile(out proteins);
         }
 
+        /// <summary>
+        /// The export's fields are split on the separator found, outside quotes, its header row
+        /// too; a "Best ... Probabilities" column names no modification.
+        /// </summary>
         [Theory]
-        [InlineData("\t", "P12345;Q67890", "kinase, putative")]
-        [InlineData(",", "\"P12345;Q67890\"", "\"kinase, putative\"")]
-        public void ExportSeparatorIsDetected(string separator, string accessions, string annotation)
+        [InlineData("\t", "", "")]
+        [InlineData(",", "\"", "\"")]
+        [InlineData(";", "", "\"")]
+        public void ExportSeparatorIsDetected(string separator, string headerQuote, string fieldQuote)
         {
-            string export = string.Join(separator, "Protein Group Accessions", "Sequence", "Modifications", "Phospho Site Probabilities", "Annotation") + "\n"
-                + string.Join(separator, accessions, "SPTESGLLSR", "S1(Phospho)", "S(1): 99.5; T(3): 0.5", annotation) + "\n";
+            string export = string.Join(separator, new[] { "Protein Group Accessions", "Sequence", "Modifications", "Phospho Site Probabilities", "Annotation",
+                "PhosphoRS Best Site Probabilities" }.Select(header => headerQuote + header + headerQuote)) + "\n"
+                + string.Join(separator, new[] { "P12345;Q67890", "SPTESGLLSR", "S1(Phospho)", "S(1): 99.5; T(3): 0.5", "kinase, putative",
+                "S1(Phospho): 99.5" }.Select(field => fieldQuote + field + fieldQuote)) + "\n";
             var peptide = Parse(export).Single();
 
             Assert.Equal(new[] { "P12345", "Q67890" }, peptide.Key.ProteinIndices);
             Assert.Equal("kinase, putative", peptide.Value[4]);
+            Assert.Equal("Phospho", peptide.Key.Modifications[1].Title);
             Assert.Equal(99.5f, peptide.Key.Modifications[1].Probability);
             Assert.Equal('T', peptide.Key.Modifications[3].AA);
         }

@@ -49,12 +49,14 @@ namespace ProteinPhosphoList.Tests
             });
         }
 
-        [Fact]
-        public void XlsxExportGivesTheSameList()
+        [Theory]
+        [InlineData("sample.xlsx")]
+        [InlineData("sample.xls")]
+        public void WorkbookExportGivesTheSameList(string export)
         {
             MainWindow.Run(window =>
             {
-                window.Choose(Fasta, Path.Combine(MainWindow.Data, "sample.xlsx"));
+                window.Choose(Fasta, Path.Combine(MainWindow.Data, export));
                 var file = new ResultFile(window.Run());
 
                 Assert.Equal(Starts, file.Column("ProteinModificationList", "Peptide Start in Protein"));

@@ -276,7 +276,7 @@ namespace ProteinPhosphoList.Parsers
                 {
                     string line = reader.ReadLine();
 
-                    Headers = line.Split(delimiter).ToList();
+                    Headers = customSplit(line).ToList();
 
                     for (int i = 0; i < Headers.Count; i++)
                     {
@@ -287,6 +287,12 @@ namespace ProteinPhosphoList.Parsers
                         else if (Headers[i].Contains("ptmRS"))
                         {
                             ptmRs = true;
+                        }
+                        else if (Headers[i].Contains("Best") && Headers[i].Contains("Probabilities"))
+                        {
+                            // "Best ... Probabilities" columns are skipped so they are not
+                            // mistaken for per-modification probability columns below.
+                            continue;
                         }
                         else if (Headers[i].Contains("Probabilities"))
                         {
@@ -387,9 +393,9 @@ namespace ProteinPhosphoList.Parsers
         }
 
         /// <summary>
-        /// Lines without quotes use a plain split on the detected delimiter. Quoted lines always
-        /// split on ',' and toggle on every quote, so a doubled quote leaves no quote character in
-        /// the field.
+        /// Lines without quotes use a plain split on the detected delimiter. Quoted lines split on
+        /// the delimiter outside quotes and toggle on every quote, so a doubled quote leaves no
+        /// quote character in the field.
         /// </summary>
         private string[] customSplit(string line)
         {
@@ -406,8 +412,8 @@ namespace ProteinPhosphoList.Parsers
                     case ('"'):
                         escapeComma = !escapeComma;
                         continue;
-                    case (','):
-                        if (!escapeComma)
+                    default:
+                        if (letter == delimiter && !escapeComma)
                         {
                             splitResult.Add(currentColumn.ToString());
                             currentColumn.Clear();

@@ -13,8 +13,8 @@ using System.ComponentModel;
 namespace ProteinPhosphoList.Parsers
 {
     /// <summary>
-    /// Parses an Open XML workbook export; the first row is the header and each later row is one
-    /// peptide entry.
+    /// Parses a workbook export (.xlsx or .xls); the first row is the header and each later row
+    /// is one peptide entry.
     /// </summary>
     class XlsxParser : IParser
     {
@@ -54,7 +54,7 @@ namespace ProteinPhosphoList.Parsers
 
             bool reversed = false;
 
-            using (var reader = ExcelReaderFactory.CreateOpenXmlReader(File.OpenRead(inputfilePath)))
+            using (var reader = ExcelReaderFactory.CreateReader(File.OpenRead(inputfilePath)))
             {
                 
                 // readLine returns null only when there are no rows at all, so an empty workbook
@@ -238,7 +238,7 @@ namespace ProteinPhosphoList.Parsers
             List<string> modifications = new List<string>();
             try
             {
-                using (var reader = ExcelReaderFactory.CreateOpenXmlReader(File.OpenRead(inputfilePath)))
+                using (var reader = ExcelReaderFactory.CreateReader(File.OpenRead(inputfilePath)))
                 {
                     Headers = readLine(reader);
 
