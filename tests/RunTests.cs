@@ -71,6 +71,8 @@ namespace ProteinPhosphoList.Tests
             MainWindow.Run(window =>
             {
                 window.Choose(Fasta, Path.Combine(MainWindow.Data, "sample.csv"));
+                // The setting follows the box, also when the Options dialog has turned it on.
+                Properties.Settings.Default.CreateMotives = true;
                 window.Get<CheckBox>("cboxMotives").Checked = true;
                 var file = new ResultFile(window.Run());
 
@@ -130,9 +132,11 @@ namespace ProteinPhosphoList.Tests
             {
                 window.Choose(Fasta, Path.Combine(MainWindow.Data, "sample.csv"));
                 window.Get<CheckBox>("cboxColumnChooser").Checked = true;
+                object[] fixedTicks = null;
                 window.OnDialog = form =>
                 {
                     var arranger = (ColumnArranger)form;
+                    fixedTicks = form.Controls.OfType<DataGridView>().Single().Rows.Cast<DataGridViewRow>().Where(row => row.Cells[1].ReadOnly).Select(row => row.Cells[0].Value).ToArray();
                     foreach (HeadingItem item in arranger.headingItemBindingSource)
                         if (item.Title == "Charge" || item.Title == "Protein Name" || item.Title == "Modifications")
                             item.View = false;
@@ -140,7 +144,10 @@ namespace ProteinPhosphoList.Tests
                 };
                 var file = new ResultFile(window.Run());
 
-                // The computed columns cannot be left out, the input ones can.
+                // The computed columns show a tick that can't be cleared and are written, the
+                // input ones can be left out.
+                Assert.Equal(new[] { "Protein Accession", "Protein Name", "Peptide Start in Protein", "Peptide Sequence",
+                    "Site Probabilities on Protein Level", "Modifications above Ambiguity" }, fixedTicks);
                 Assert.Equal(new[] { "Protein Accession", "Protein Name", "Peptide Start in Protein", "Peptide Sequence",
                     "Site Probabilities on Protein Level", "Modifications above Ambiguity", "Protein Group Accessions",
                     "Sequence", "Phospho Site Probabilities", "MH+ [Da]" }, file.Sheets["ProteinModificationList"][0]);

@@ -26,8 +26,8 @@ namespace ProteinPhosphoList.Tests
         public void StartShowsTheTabsAndMakesTheFoldersBesideTheExe()
         {
             foreach (string folder in new[] { "PositionAccessionMaps", "Temp" })
-                if (Directory.Exists(Path.Combine(Application.StartupPath, folder)) && !Directory.EnumerateFileSystemEntries(Path.Combine(Application.StartupPath, folder)).Any())
-                    Directory.Delete(Path.Combine(Application.StartupPath, folder));
+                if (Directory.Exists(Path.Combine(Application.StartupPath, folder)))
+                    Directory.Delete(Path.Combine(Application.StartupPath, folder), true);
             MainWindow.Run(window =>
             {
                 Assert.Equal("Protein Modification Toolkit", window.Form.Text);
@@ -36,6 +36,24 @@ namespace ProteinPhosphoList.Tests
                 Assert.Equal("Please choose the database.", window.Get<TextBox>("tboxDatabase").Text);
                 Assert.True(Directory.Exists(Path.Combine(Application.StartupPath, "PositionAccessionMaps")));
                 Assert.True(Directory.Exists(Path.Combine(Application.StartupPath, "Temp")));
+            });
+        }
+
+        [Fact]
+        public void WithoutAFolderTheListGoesBesideTheInput()
+        {
+            string input = Path.Combine(Temp.Folder(), "pep.txt");
+            File.Copy(Csv, input);
+            MainWindow.Run(window =>
+            {
+                window.Type("tboxDatabase", Fasta);
+                window.Type("tboxInputfile", input);
+                window.Run();
+                Assert.True(File.Exists(Path.Combine(Path.GetDirectoryName(input), "pep_ResultList.xlsx")));
+
+                window.Type("tboxOutputName", "out");
+                window.Run();
+                Assert.True(File.Exists(Path.Combine(Path.GetDirectoryName(input), "out.xlsx")));
             });
         }
 
@@ -175,6 +193,7 @@ namespace ProteinPhosphoList.Tests
         [InlineData("85", 0.85f)]
         [InlineData("5", 0.05f)]
         [InlineData("12.5", 0.125f)]
+        [InlineData("10.5", 0.105f)]
         [InlineData("5,5", 0.055f)]
         [InlineData("abc", 0.95f)]
         public void AmbiguityBoundIsReadAsAFraction(string typed, float stored)

@@ -63,6 +63,15 @@ namespace ProteinPhosphoList.UI
             }
         }
 
+        /// <summary>
+        /// The computed columns are always written, so their tick can't be cleared.
+        /// </summary>
+        private void gridHeadings_DataBindingComplete(object sender, DataGridViewBindingCompleteEventArgs e)
+        {
+            foreach (DataGridViewRow row in gridHeadings.Rows)
+                row.Cells[columnView.Index].ReadOnly = ((HeadingItem)row.DataBoundItem).PositionInData == -1;
+        }
+
         #region designer
         /// <summary>
         /// Release used resources.
@@ -109,6 +118,7 @@ namespace ProteinPhosphoList.UI
             this.gridHeadings.RowHeadersVisible = false;
             this.gridHeadings.Size = new Size(360, 380);
             this.gridHeadings.TabIndex = 0;
+            this.gridHeadings.DataBindingComplete += new DataGridViewBindingCompleteEventHandler(this.gridHeadings_DataBindingComplete);
             //
             // columnTitle
             //

@@ -160,11 +160,10 @@ namespace ProteinPhosphoList.UI
 
             try
             {
-                // The match is not anchored, so the text is left as is whenever "0<sep>digits"
-                // appears anywhere in it.
+                // Only a whole "0<sep>digits" is left as it is.
                 if (!Regex.IsMatch(result, 
                     //if input wasn't right in the first place ("**", "*", "****,****")
-                    "0" + Regex.Escape(decimalSeparator) + "\\d+"))
+                    "^0" + Regex.Escape(decimalSeparator) + "\\d+$"))
                 {
                     // Two or more digits before the separator: all separators are dropped and
                     // "0<sep>" is prefixed, so "12.5" becomes "0.125".

@@ -262,20 +262,18 @@ namespace ProteinPhosphoList.UI
         private void getOutputFileName()
         {
             // Builds outputPath from four cases. Both empty:
-            // "<inputdir>\<inputname>__ResultList.xlsx", with a double underscore since outputName
-            // already starts with "_".
+            // "<inputdir>\<inputname>_ResultList.xlsx"; outputName already starts with "_".
             if (outputPathEmpty && outputNameEmpty)
             {
                 string temp = Path.GetDirectoryName(this.inputfilePath) + "\\" + Path.GetFileNameWithoutExtension(inputfilePath);
                 this.outputName = "_ResultList" + outputExtension;
-                this.outputPath = temp + "_" + outputName;
+                this.outputPath = temp + outputName;
             }
             else if (outputPathEmpty)
             {
-                // Only the directory is empty: the path is the input file name joined directly to
-                // the chosen name with no directory, e.g. "data" + "out.xlsx" gives
-                // "dataout.xlsx", relative to the working directory.
-                string temp = Path.GetFileNameWithoutExtension(inputfilePath);
+                // Only the directory is empty: the chosen name in the input file's directory,
+                // "<inputdir>\out.xlsx".
+                string temp = Path.GetDirectoryName(inputfilePath) + "\\";
                 this.outputName = tboxOutputName.Text + outputExtension;
                 this.outputPath = temp + outputName;
             }
@@ -1293,12 +1291,11 @@ namespace ProteinPhosphoList.UI
         }
 
         /// <summary>
-        /// Flips the saved setting rather than copying Checked, so it stays in step only if the two
-        /// start equal.
+        /// The setting follows the box.
         /// </summary>
         private void cboxMotives_CheckedChanged(object sender, EventArgs e)
         {
-            Properties.Settings.Default.CreateMotives = !Properties.Settings.Default.CreateMotives;
+            Properties.Settings.Default.CreateMotives = cboxMotives.Checked;
         }
     }
 }
