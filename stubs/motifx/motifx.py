@@ -6,6 +6,13 @@ finds the motifs in the uploaded foreground windows against the background, answ
 result link the program reads, serves that result page on GET and logs every request and its
 motifs to standard output. Listens on 127.0.0.1 only.
 
+What the foreground windows are compared against depends on the background choice (bgdb):
+- "uploaded": the windows of the uploaded background file (bgfile, in its bgtype format);
+- "unaligned" (Use foreground, unaligned): the foreground windows themselves;
+- a named proteome database (ipi.HUMAN.fasta and the others): these files can't be had here, so
+  the background is the amino-acid composition of a typical proteome (COMPOSITION below), the
+  same at every window position.
+
 Usage: python3 stubs/motifx/motifx.py [port]   (default port 8745)
 """
 import email.parser
@@ -16,6 +23,10 @@ import sys
 from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
 
 RESULTS = {}
+# Percentages of the 20 amino acids in a typical proteome (UniProtKB/Swiss-Prot statistics).
+COMPOSITION = {"A": 8.25, "R": 5.53, "N": 4.06, "D": 5.45, "C": 1.37, "Q": 3.93, "E": 6.75,
+               "G": 7.07, "H": 2.27, "I": 5.96, "L": 9.66, "K": 5.84, "M": 2.42, "F": 3.86,
+               "P": 4.70, "S": 6.56, "T": 5.34, "W": 1.08, "Y": 2.92, "V": 6.87}
 COUNTER = itertools.count(1)
 
 
@@ -63,9 +74,10 @@ def binomial_tail(k, n, p):
     return min(total, 1.0)
 
 
-def find_motifs(foreground, background, width, occurrences, significance):
+def find_motifs(foreground, frequency, width, occurrences, significance):
     """Each position and residue seen at least `occurrences` times in the foreground whose
-    binomial probability against the background frequency is below `significance`."""
+    binomial probability against the background frequency(position, residue) is below
+    `significance`."""
     centre = width // 2
     motifs = []
     n = len(foreground)
@@ -78,8 +90,7 @@ def find_motifs(foreground, background, width, occurrences, significance):
         for residue, k in sorted(counts.items()):
             if residue in "-." or k < occurrences:
                 continue
-            frequency = sum(1 for w in background if w[position] == residue) / len(background)
-            probability = binomial_tail(k, n, frequency)
+            probability = binomial_tail(k, n, frequency(position, residue))
             if probability < significance:
                 motif = ["."] * width
                 motif[centre] = foreground[0][centre]
@@ -95,18 +106,27 @@ def analyse(fields, files):
     significance = float(fields.get("significance", "0.000001"))
     foreground = [line.strip() for line in files.get("fgfile", b"").decode().splitlines()
                   if len(line.strip()) == width and line.strip()[width // 2] == central]
-    background = foreground
-    if "bgfile" in files:
-        kind = fields.get("bgtype", "fasta")
-        text = files["bgfile"].decode("utf-8", "replace")
-        if kind == "prealigned":
-            background = [line.strip() for line in text.splitlines() if len(line.strip()) == width]
-        else:
-            background = [w for s in sequences(text, kind)
-                          for w in windows(s, fields.get("bgcentralres", central), width)]
-    if not foreground or not background:
+    database = fields.get("bgdb", "unaligned")
+    if database not in ("unaligned", "uploaded"):
+        total = sum(COMPOSITION.values())
+        frequency = lambda position, residue: COMPOSITION.get(residue, 0) / total
+    else:
+        background = foreground
+        if database == "uploaded":
+            kind = fields.get("bgtype", "fasta")
+            text = files.get("bgfile", b"").decode("utf-8", "replace")
+            if kind == "prealigned":
+                background = [line.strip() for line in text.splitlines() if len(line.strip()) == width]
+            else:
+                background = [w for s in sequences(text, kind)
+                              for w in windows(s, fields.get("bgcentralres", central), width)]
+        if not background:
+            return []
+        frequency = lambda position, residue: \
+            sum(1 for w in background if w[position] == residue) / len(background)
+    if not foreground:
         return []
-    return find_motifs(foreground, background, width, occurrences, significance)
+    return find_motifs(foreground, frequency, width, occurrences, significance)
 
 
 class Handler(BaseHTTPRequestHandler):
