@@ -65,6 +65,34 @@ namespace ProteinPhosphoList.Tests
             });
         }
 
+        /// <summary>
+        /// In a group of accessions only the reversed one is marked as decoy, in either export.
+        /// </summary>
+        [Theory]
+        [InlineData("decoy.txt")]
+        [InlineData("decoy.xlsx")]
+        public void OnlyTheReversedAccessionOfAGroupIsMarkedAsDecoy(string export)
+        {
+            string[][] rows = { new[] { "Protein Group Accessions", "Sequence", "Modifications", "Phospho Site Probabilities" },
+                new[] { "P12345;REV_sp_Q67890", "SPTESGLLSR", "S1(Phospho)", "S(1): 99.5" } };
+            string input = Temp.File(export, string.Join("\n", rows.Select(row => string.Join("\t", row))) + "\n");
+            if (export.EndsWith(".xlsx"))
+            {
+                var workbook = new SpreadsheetLight.SLDocument();
+                for (int row = 0; row < rows.Length; row++)
+                    for (int column = 0; column < rows[row].Length; column++)
+                        workbook.SetCellValue(row + 1, column + 1, rows[row][column]);
+                workbook.SaveAs(input);
+            }
+            MainWindow.Run(window =>
+            {
+                window.Choose(Fasta, input);
+                var file = new ResultFile(window.Run());
+
+                Assert.Equal(new[] { "P12345", "REV_Q67890" }, file.Column("ProteinModificationList", "Protein Accession"));
+            });
+        }
+
         [Fact]
         public void CollectedMotivesGoToSheetNetworkinFilesAndTab()
         {

@@ -45,7 +45,6 @@ namespace ProteinPhosphoList.Parsers
             int iOfMSR = -1;
             int iOfMod = -1;
 
-            bool reversed = false;
             Dictionary<Peptide, List<string>> peptides = new Dictionary<Peptide, List<string>>();
             proteins = new Dictionary<string, Protein>();
             using (reader = File.OpenText(inputfilePath))
@@ -135,21 +134,9 @@ namespace ProteinPhosphoList.Parsers
                     string currentSite = split[iOfPRS];
                     string currentMod = split[iOfMod];
 
-                    // Decoy detection has to run before the prefix strip, which would otherwise
-                    // remove "REV_".
-                    if (currentLine.Contains("REV"))
-                    {
-                        reversed = true;
-                    }
-
-                    currentLine = Regex.Replace(currentLine, @"\w+_", "");
-
-                    if (reversed)
-                    {
-                        currentLine = "REV_" + currentLine;
-                    }
-
-                    reversed = false;
+                    // The prefix strip turns a run holding "REV" into "REV_", so each decoy
+                    // accession of a group keeps its own mark.
+                    currentLine = Regex.Replace(currentLine, @"\w+_", prefix => prefix.Value.Contains("REV") ? "REV_" : "");
 
                     // lineCounter is shared across parsers; createList sets it to zero before each
                     // parse, so this check refers to rows 3 and 4.

@@ -52,7 +52,6 @@ namespace ProteinPhosphoList.Parsers
             int iOfMSR = -1;
             int iOfMod = -1;
 
-            bool reversed = false;
 
             using (var reader = ExcelReaderFactory.CreateReader(File.OpenRead(inputfilePath)))
             {
@@ -140,23 +139,10 @@ namespace ProteinPhosphoList.Parsers
                     string currentSite = line[iOfPRS];
                     string currentMod = line[iOfMod];
 
-                    // The reverse-decoy flag is taken before the prefix strip below, which would
-                    // otherwise remove a leading "REV_" along with other word-underscore prefixes.
-                    if (currentLine.Contains("REV"))
-                    {
-                        reversed = true;
-                    }
-
                     // Removes every run of word characters ending in '_', e.g. "sp_P12345" becomes
-                    // "P12345"; a decoy is then re-marked as "REV_P12345".
-                    currentLine = Regex.Replace(currentLine, @"\w+_", "");
-
-                    if (reversed)
-                    {
-                        currentLine = "REV_" + currentLine;
-                    }
-
-                    reversed = false;
+                    // "P12345"; a run holding "REV" becomes "REV_", so each decoy accession of a
+                    // group keeps its own mark, e.g. "REV_sp_P12345" becomes "REV_P12345".
+                    currentLine = Regex.Replace(currentLine, @"\w+_", prefix => prefix.Value.Contains("REV") ? "REV_" : "");
 
                     if (line[1] == null)
                     {
