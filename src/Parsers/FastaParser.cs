@@ -35,7 +35,7 @@ namespace ProteinPhosphoList.Parsers
 
                 // Reads the offset before each ReadLine, so every line is stored with the position
                 // of its own first character.
-                int charpos = GetCharpos(sr);
+                long charpos = GetCharpos(sr);
 
                 while ((line = sr.ReadLine()) != null)
                 {
@@ -106,7 +106,7 @@ namespace ProteinPhosphoList.Parsers
         /// </summary>
         /// <param name="s">Streamreader</param>
         /// <returns>Char position of the current streamreader</returns>
-        private int GetCharpos(StreamReader s)
+        private long GetCharpos(StreamReader s)
         {
             // Reads StreamReader's private buffer fields by reflection: .NET Framework names them
             // "charPos" and "charLen", Mono "_charPos" and "_charLen".
@@ -123,7 +123,7 @@ namespace ProteinPhosphoList.Parsers
             // The base stream position is at the end of the buffer, so subtracting the buffered
             // chars and adding the consumed ones gives the reader's offset. This only counts bytes
             // when each character is one byte.
-            return ((int)s.BaseStream.Position - charLen) + baseCharPos;
+            return (s.BaseStream.Position - charLen) + baseCharPos;
         }
     }
 }
