@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using ProteinPhosphoList.Types;
 using ProteinPhosphoList.UI;
@@ -259,6 +260,33 @@ namespace ProteinPhosphoList.Tests
                 Assert.Equal("The operation has been interrupted.", window.Messages.Last());
                 Assert.False(File.Exists(result));
                 Assert.True(window.Get<Button>("btnRun").Enabled);
+
+                // Past its last cancellation check a run goes on; Run, clicked again with
+                // another output name, leaves it its own result.
+                window.Type("tboxInputfile", Temp.File("late.csv", File.ReadAllText(Path.Combine(MainWindow.Data, "sample.csv"))
+                    + "X99999\tQSVTNK\tS2(Phospho)\tS(2): 100.0\t2\t754.33\n"));
+                window.Answer = message =>
+                {
+                    if (message.StartsWith("The accession 'X99999'"))
+                        window.Form.Invoke((Action)(() =>
+                        {
+                            window.Click("btnCancel_Click");
+                            window.Type("tboxOutputName", "second");
+                            // Run is clicked once this message is answered, while the run still
+                            // writes its result.
+                            Form shown = Application.OpenForms.Cast<Form>().Single(form => form != window.Form);
+                            window.Form.BeginInvoke((Action)(() =>
+                            {
+                                SpinWait.SpinUntil(() => !shown.Visible);
+                                window.Click("btnRun_Click");
+                            }));
+                        }));
+                    return null;
+                };
+                window.Run();
+
+                Assert.Contains("A run is already going. Please wait until it has finished.", window.Messages);
+                Assert.Single(window.Get<ListBox>("lboxFiles").Items.Cast<string>(), path => File.Exists(path) && path.EndsWith("late_ResultList.xlsx"));
             });
         }
 

@@ -324,6 +324,16 @@ namespace ProteinPhosphoList.UI
                 string inputFileExtension = this.parseFileExtension(tboxInputfile.Text);
                 if (validInputFiles(databaseExtension, inputFileExtension))
                 {
+                    // A run that goes on after Cancel keeps its list and output path until it
+                    // has finished.
+                    if (backgroundWorker.IsBusy)
+                    {
+                        MessageBox.Show(Properties.Resources.conflict,
+                                        Properties.Resources.Operation_failed,
+                                        MessageBoxButtons.OK,
+                                        MessageBoxIcon.Error);
+                        return;
+                    }
                     // A new PhosphoList is made per run and reports progress through the shared
                     // backgroundWorker.
                     list = new PhosphoList(this, backgroundWorker);
