@@ -345,10 +345,7 @@ namespace ProteinPhosphoList.UI
                     outputExtension = ".xlsx";
                     inputfilePath = tboxInputfile.Text;
 
-                    // collectMotives is only ever set to true here, never reset, so once a run
-                    // collected motives every later run does too.
-                    if (cboxMotives.Checked)
-                        collectMotives = true;
+                    collectMotives = cboxMotives.Checked;
 
                     // The output path must be fixed before the worker starts, because DoWork reads
                     // outputPath from the worker thread.
