@@ -234,11 +234,11 @@ namespace ProteinPhosphoList
                 String outputMainFilePath = outputfilePath;
                 if (outputExtension.Equals(".csv"))
                 {
-                    outputMainFilePath = Regex.Replace(outputfilePath, ".csv", "");
+                    outputMainFilePath = Regex.Replace(outputfilePath, @"\.csv$", "");
                 }
                 else if (outputExtension.Equals(".xlsx"))
                 {
-                    outputMainFilePath = Regex.Replace(outputfilePath, ".xlsx", "");
+                    outputMainFilePath = Regex.Replace(outputfilePath, @"\.xlsx$", "");
                 }
                 writeNetworKINdata(PaMap.databasePath, outputMainFilePath);
             }
@@ -1249,7 +1249,7 @@ namespace ProteinPhosphoList
                                     bool lastOverlapping;
                                     if (regionsMergeable(lastRegions.Item1, joinedRegion, lastRegions.Item2, indices[j], sitesMap, out lastFoundRegion, out lastFoundIndex, out lastOverlapping))
                                     {
-                                        joinedRegion = mergeRegions(foundRegion, joinedRegion);
+                                        joinedRegion = mergeRegions(lastFoundRegion, joinedRegion);
                                         // List.Remove compares through AmbSiteEntry.Equals. It
                                         // drops the first queued entry with the same sequence and
                                         // accession keys.
@@ -1453,25 +1453,25 @@ namespace ProteinPhosphoList
             bool retVal = false;
             int l_pos = -1; // position of left region
             int r_pos = -1; // position of right region
-            // Sites are located by text containment in the keys. Adjacency means rhs ends at the
+            // Sites are located by their "(slot)" in the keys. Adjacency means rhs ends at the
             // site listed just before lhs starts, or starts at the site listed after the one found
             // for lhs.Item2.
             for (int i = 0; i < sitesMap.Count && (l_pos == -1 || r_pos == -1); i++)
             {
-                if (l_pos == -1 && sitesMap.ElementAt(i).Key.Contains(lhs.Item1.ToString()))
+                if (l_pos == -1 && sitesMap.ElementAt(i).Key.Contains("(" + lhs.Item1 + ")"))
                 {
                     l_pos = i;
                 }
-                if (r_pos == -1 && sitesMap.ElementAt(i).Key.Contains(lhs.Item2.ToString()))
+                if (r_pos == -1 && sitesMap.ElementAt(i).Key.Contains("(" + lhs.Item2 + ")"))
                 {
                     r_pos = i;
                 }
             }
-            if (l_pos - 1 >= 0 && sitesMap.ElementAt(l_pos - 1).Key.Contains(rhs.Item2.ToString()))
+            if (l_pos - 1 >= 0 && sitesMap.ElementAt(l_pos - 1).Key.Contains("(" + rhs.Item2 + ")"))
             {
                 retVal = true;
             }
-            else if (r_pos + 1 < sitesMap.Count && sitesMap.ElementAt(r_pos + 1).Key.Contains(rhs.Item1.ToString()))
+            else if (r_pos + 1 < sitesMap.Count && sitesMap.ElementAt(r_pos + 1).Key.Contains("(" + rhs.Item1 + ")"))
             {
                 retVal = true;
             }
@@ -1645,7 +1645,7 @@ namespace ProteinPhosphoList
             if (accession.StartsWith("REV_"))
             {
                 reversed = true;
-                accession = Regex.Replace(accession, @"\w+_", "");
+                accession = Regex.Replace(accession, "^REV_", "");
             }
 
             long position = 0;
