@@ -138,11 +138,11 @@ namespace ProteinPhosphoList
             IParser parser = null;
 
             // check file extension and create parser for file type
-            if (Path.GetExtension(inputfilePath).Contains("xls"))
+            if (Path.GetExtension(inputfilePath).ToLower().Contains("xls"))
             {
                 parser = new XlsxParser(inputfilePath, headerAcc, headerSeq, headerPRS, headerMod, caller, worker);
             }
-            else if (Path.GetExtension(inputfilePath).Contains("csv") || Path.GetExtension(inputfilePath).Contains("txt"))
+            else if (Path.GetExtension(inputfilePath).ToLower().Contains("csv") || Path.GetExtension(inputfilePath).ToLower().Contains("txt"))
             {
                 parser = new CsvParser(inputfilePath, headerAcc, headerSeq, headerPRS, headerMod, caller, worker);
             }

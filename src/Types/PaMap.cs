@@ -52,7 +52,7 @@ namespace ProteinPhosphoList.Types
 
             // Strips the directory, then any ".fa..." extension, so "db.fasta" compares as "db".
             string currentFileName = System.Text.RegularExpressions.Regex.Replace(databasePath, ".*[/|\\\\]", "");
-            currentFileName = System.Text.RegularExpressions.Regex.Replace(currentFileName, @"\.fa\w*", "");
+            currentFileName = System.Text.RegularExpressions.Regex.Replace(currentFileName, @"\.fa\w*", "", RegexOptions.IgnoreCase);
 
             string[] paMapsPaths = System.IO.Directory.GetFiles(paMapsPath, "*.csv");
 

@@ -235,7 +235,7 @@ namespace ProteinPhosphoList.UI
         }
 
         /// <summary>
-        /// Extension checks are case-sensitive, so ".FASTA" or ".CSV" are rejected.
+        /// Extensions come in lower case, so ".FASTA" or ".CSV" count too.
         /// </summary>
         private bool validInputFiles(string databaseExtension, string inputFileExtension)
         {
@@ -307,7 +307,7 @@ namespace ProteinPhosphoList.UI
 
         private string parseFileExtension(string filename)
         {
-            string extension = Path.GetExtension(filename);
+            string extension = Path.GetExtension(filename).ToLower();
             return extension;
         }
 
