@@ -378,9 +378,8 @@ namespace ProteinPhosphoList.UI
             btnSave.Enabled = true;
             saved = false;
 
-            FolderBrowserDialog browse = new FolderBrowserDialog();
-            
-            if (browse.ShowDialog() == DialogResult.OK) tboxDataPath.Text = browse.SelectedPath;
+            using (FolderBrowserDialog browse = new FolderBrowserDialog())
+                if (browse.ShowDialog() == DialogResult.OK) tboxDataPath.Text = browse.SelectedPath;
 
             AcceptButton = btnSave;
             btnBrowse.Enabled = true;

@@ -226,12 +226,11 @@ namespace ProteinPhosphoList.UI
 
         private void btnBrowseOutput_Click(object sender, EventArgs e)
         {
-            FolderBrowserDialog openFileDialog = new FolderBrowserDialog();
-
-            if (openFileDialog.ShowDialog() == DialogResult.OK)
-            {
-                tboxOutput.Text = openFileDialog.SelectedPath;
-            }
+            using (FolderBrowserDialog openFileDialog = new FolderBrowserDialog())
+                if (openFileDialog.ShowDialog() == DialogResult.OK)
+                {
+                    tboxOutput.Text = openFileDialog.SelectedPath;
+                }
         }
 
         /// <summary>
@@ -536,9 +535,9 @@ namespace ProteinPhosphoList.UI
             this.headerMods = headerMods;
 
             if (headerPRS.Contains("AnyPTM")) {
-                // For AnyPTM headers the centre residue is the token after the first ": ";
-                // Substring(2) drops that ": " prefix, and throws if no such match exists.
-                Properties.Settings.Default.CenterOn = Regex.Match(headerPRS, @":\s([^\s]*)").Value.Substring(2);
+                // For AnyPTM headers the centre residue is the token after the first ": ", empty
+                // if there is none.
+                Properties.Settings.Default.CenterOn = Regex.Match(headerPRS, @":\s([^\s]*)").Groups[1].Value;
             } else if (headerPRS.Contains("ptmRS")) {
                 // For ptmRS the first ';'-separated modification becomes the centre, and the full
                 // list is also stored as proteins of interest.
@@ -750,14 +749,18 @@ namespace ProteinPhosphoList.UI
             try
             {
                 backgroundWorker.ReportProgress(10);
+                // The controls belong to the UI thread, so their values are read there.
+                string databaseText = "", filterText = "";
+                bool chooseColumns = false;
+                this.Invoke((Action)(() => { databaseText = tboxDatabase.Text; filterText = tbAccessionFilter.Text; chooseColumns = cboxColumnChooser.Checked; }));
                 // PaMap paths are static, so they are set here before createList uses them.
                 PaMap.paMapsPath = this.paMapsPath;
-                PaMap.databasePath = this.tboxDatabase.Text;
+                PaMap.databasePath = databaseText;
 
                 // An empty filter box still yields a list holding one empty string, not an empty
                 // list.
-                List<string> totalFilteredAccessions = this.tbAccessionFilter.Text.Split(';').ToList();
-                this.list.createList(inputfilePath, outputPath, outputExtension, headerAcc, headerSeq, headerPrs, headerMod, headerMods, cboxColumnChooser.Checked, totalFilteredAccessions);
+                List<string> totalFilteredAccessions = filterText.Split(';').ToList();
+                this.list.createList(inputfilePath, outputPath, outputExtension, headerAcc, headerSeq, headerPrs, headerMod, headerMods, chooseColumns, totalFilteredAccessions);
                 backgroundWorker.ReportProgress(100);
                 resultListCreated = true;
                 // Motives are read only after the list is fully created; the grid is filled
@@ -1112,49 +1115,50 @@ namespace ProteinPhosphoList.UI
             request.KeepAlive = true;
             request.Credentials = System.Net.CredentialCache.DefaultCredentials;
 
-            Stream requestStream = request.GetRequestStream();
+            using (Stream requestStream = request.GetRequestStream())
+            {
+                string formdataTemplate = "Content-Disposition: form-data; name=\"{0}\"\r\n\r\n{1}";
+                    // Every text field is preceded by a boundary line; the boundary after the last
+                    // field also opens the first file part.
+                    foreach (string key in nvc.Keys)
+                    {
+                        requestStream.Write(boundarybytes, 0, boundarybytes.Length);
+                        string formitem = string.Format(formdataTemplate, key, nvc[key]);
+                        byte[] formitembytes = System.Text.Encoding.UTF8.GetBytes(formitem);
+                        requestStream.Write(formitembytes, 0, formitembytes.Length);
+                    }
+                requestStream.Write(boundarybytes, 0, boundarybytes.Length);
 
-            string formdataTemplate = "Content-Disposition: form-data; name=\"{0}\"\r\n\r\n{1}";
-                // Every text field is preceded by a boundary line; the boundary after the last
-                // field also opens the first file part.
-                foreach (string key in nvc.Keys)
-                {
-                    requestStream.Write(boundarybytes, 0, boundarybytes.Length);
-                    string formitem = string.Format(formdataTemplate, key, nvc[key]);
-                    byte[] formitembytes = System.Text.Encoding.UTF8.GetBytes(formitem);
-                    requestStream.Write(formitembytes, 0, formitembytes.Length);
-                }
-            requestStream.Write(boundarybytes, 0, boundarybytes.Length);
+                string headerTemplate = "Content-Disposition: form-data; name=\"{0}\"; filename=\"{1}\"\r\nContent-Type: {2}\r\n\r\n";
+                for(int i = 0; i < files.Count; i++) {
+                    Tuple<string, string, string> file = files[i];
+                    string filePath = file.Item1;
+                    string key = file.Item2;
+                    string contentType = file.Item3;
+                    string header = string.Format(headerTemplate, key, filePath, contentType);
+                    byte[] headerbytes = System.Text.Encoding.UTF8.GetBytes(header);
+                    requestStream.Write(headerbytes, 0, headerbytes.Length);
 
-            string headerTemplate = "Content-Disposition: form-data; name=\"{0}\"; filename=\"{1}\"\r\nContent-Type: {2}\r\n\r\n";
-            for(int i = 0; i < files.Count; i++) {
-                Tuple<string, string, string> file = files[i];
-                string filePath = file.Item1;
-                string key = file.Item2;
-                string contentType = file.Item3;
-                string header = string.Format(headerTemplate, key, filePath, contentType);
-                byte[] headerbytes = System.Text.Encoding.UTF8.GetBytes(header);
-                requestStream.Write(headerbytes, 0, headerbytes.Length);
+                    using (FileStream fileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read))
+                    {
+                        byte[] buffer = new byte[4096];
+                        int bytesRead = 0;
+                        while ((bytesRead = fileStream.Read(buffer, 0, buffer.Length)) != 0)
+                        {
+                            requestStream.Write(buffer, 0, bytesRead);
+                        }
+                    }
+                    // A boundary is written only between file parts; the last part is closed by the
+                    // trailer with the terminating "--" instead.
+                    if (i < files.Count - 1)
+                    {
+                        requestStream.Write(boundarybytes, 0, boundarybytes.Length);
+                    }
+                }
 
-                FileStream fileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read);
-                byte[] buffer = new byte[4096];
-                int bytesRead = 0;
-                while ((bytesRead = fileStream.Read(buffer, 0, buffer.Length)) != 0)
-                {
-                    requestStream.Write(buffer, 0, bytesRead);
-                }
-                fileStream.Close();
-                // A boundary is written only between file parts; the last part is closed by the
-                // trailer with the terminating "--" instead.
-                if (i < files.Count - 1)
-                {
-                    requestStream.Write(boundarybytes, 0, boundarybytes.Length);
-                }
+                byte[] trailer = System.Text.Encoding.ASCII.GetBytes("\r\n--" + boundary + "--\r\n");
+                requestStream.Write(trailer, 0, trailer.Length);
             }
-
-            byte[] trailer = System.Text.Encoding.ASCII.GetBytes("\r\n--" + boundary + "--\r\n");
-            requestStream.Write(trailer, 0, trailer.Length);
-            requestStream.Close();
 
             WebResponse response = null;
             string tempOutput = tempPath + @"\MotifX.html";
@@ -1188,13 +1192,17 @@ namespace ProteinPhosphoList.UI
                 }
                 Process.Start(Helper.desktopOpener(Properties.Settings.Default.MotifXUrl + link));
             }
-            catch (Exception)
+            catch (Exception exception)
             {
                 if (response != null)
                 {
                     response.Close();
                     response = null;
                 }
+                MessageBox.Show("The Motif-X result could not be shown:\n" + exception.Message,
+                                Properties.Resources.Error,
+                                MessageBoxButtons.OK,
+                                MessageBoxIcon.Error);
             }
             finally
             {
