@@ -52,7 +52,6 @@ namespace ProteinPhosphoList.Parsers
             int iOfMSR = -1;
             int iOfMod = -1;
 
-
             using (var reader = ExcelReaderFactory.CreateReader(File.OpenRead(inputfilePath)))
             {
                 
