@@ -86,6 +86,9 @@ namespace ProteinPhosphoList.Tests
                 ExceptionDispatchInfo.Capture(failure is TargetInvocationException ? failure.InnerException : failure).Throw();
         }
 
+        /// <summary>
+        /// A window that another modal one has disabled is answered once it is enabled again.
+        /// </summary>
         private void AnswerDialogs(object state)
         {
             lock (handled)
@@ -99,7 +102,7 @@ namespace ProteinPhosphoList.Tests
                 {
                     return;
                 }
-                foreach (Form form in forms.Where(f => f != Form && f.IsHandleCreated && f.Visible && handled.Add(f)))
+                foreach (Form form in forms.Where(f => f != Form && f.IsHandleCreated && f.Visible && f.Enabled && handled.Add(f)))
                 {
                     FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
                     if (text == null)
