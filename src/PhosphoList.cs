@@ -138,11 +138,12 @@ namespace ProteinPhosphoList
             IParser parser = null;
 
             // check file extension and create parser for file type
-            if (Path.GetExtension(inputfilePath).ToLower().Contains("xls"))
+            string inputExtension = Path.GetExtension(inputfilePath).ToLower();
+            if (inputExtension.Contains("xls"))
             {
                 parser = new XlsxParser(inputfilePath, headerAcc, headerSeq, headerPRS, headerMod, caller, worker);
             }
-            else if (Path.GetExtension(inputfilePath).ToLower().Contains("csv") || Path.GetExtension(inputfilePath).ToLower().Contains("txt"))
+            else if (inputExtension.Contains("csv") || inputExtension.Contains("txt"))
             {
                 parser = new CsvParser(inputfilePath, headerAcc, headerSeq, headerPRS, headerMod, caller, worker);
             }
