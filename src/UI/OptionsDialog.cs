@@ -36,9 +36,9 @@ namespace ProteinPhosphoList.UI
         private readonly Program caller;
 
         private System.ComponentModel.IContainer components = null;
-        private TabControl tabCutoff;
+        private TabControl tabOptions;
         private TabPage tabHeaderConfig;
-        private TabPage tabPage2;
+        private TabPage tabCutoffValues;
         private Label labelAccessions;
         private TextBox tboxAccessions;
         private Label labelSequence;
@@ -68,14 +68,14 @@ namespace ProteinPhosphoList.UI
         private RadioButton radioDefaultFolder;
         private CheckBox cBoxSubmitAllMotives;
         private TextBox tboxMod;
-        private Label label1;
+        private Label labelMod;
         private TabPage tabModifications;
         private CheckBox chbOnlyFirstAcc;
         private CheckBox chbOnlyFirstOcc;
         private CheckBox chbCreatePivot;
         private Label lblPivot;
         private CheckBox chbMotives;
-        private Label label3;
+        private Label labelModsOutput;
         private TextBox tboxModsOutput;
         #endregion
 
@@ -393,7 +393,7 @@ namespace ProteinPhosphoList.UI
             Settings.Default.OnlyFirstAcc = chbOnlyFirstAcc.Checked;
         }
 
-        private void checkBox1_CheckedChanged(object sender, EventArgs e)
+        private void chbOnlyFirstOcc_CheckedChanged(object sender, EventArgs e)
         {
             Settings.Default.OnlyFirstOcc = chbOnlyFirstOcc.Checked;
         }
@@ -405,7 +405,7 @@ namespace ProteinPhosphoList.UI
             lblPivot.Visible = chbCreatePivot.Checked;
         }
 
-        private void chbMotives_CheckedChanged_1(object sender, EventArgs e)
+        private void chbMotives_CheckedChanged(object sender, EventArgs e)
         {
             Settings.Default.CreateMotives = chbMotives.Checked;
         }
@@ -429,10 +429,10 @@ namespace ProteinPhosphoList.UI
         private void InitializeComponent()
         {
             ComponentResourceManager resources = new ComponentResourceManager(typeof(OptionsDialog));
-            this.tabCutoff = new TabControl();
+            this.tabOptions = new TabControl();
             this.tabHeaderConfig = new TabPage();
             this.tboxMod = new TextBox();
-            this.label1 = new Label();
+            this.labelMod = new Label();
             this.btnSessionSave = new Button();
             this.labelDescriptionHeaders = new Label();
             this.tboxPRS = new TextBox();
@@ -441,7 +441,7 @@ namespace ProteinPhosphoList.UI
             this.labelSequence = new Label();
             this.tboxAccessions = new TextBox();
             this.labelAccessions = new Label();
-            this.tabPage2 = new TabPage();
+            this.tabCutoffValues = new TabPage();
             this.gBoxAmbiguity = new GroupBox();
             this.tboxUpperBound = new TextBox();
             this.tboxLowerBound = new TextBox();
@@ -469,10 +469,10 @@ namespace ProteinPhosphoList.UI
             this.btnSave = new Button();
             this.btnExit = new Button();
             this.tboxModsOutput = new TextBox();
-            this.label3 = new Label();
-            this.tabCutoff.SuspendLayout();
+            this.labelModsOutput = new Label();
+            this.tabOptions.SuspendLayout();
             this.tabHeaderConfig.SuspendLayout();
-            this.tabPage2.SuspendLayout();
+            this.tabCutoffValues.SuspendLayout();
             this.gBoxAmbiguity.SuspendLayout();
             this.tabDefaultBrowseFolder.SuspendLayout();
             this.tabMotives.SuspendLayout();
@@ -480,27 +480,27 @@ namespace ProteinPhosphoList.UI
             this.tabModifications.SuspendLayout();
             this.SuspendLayout();
             // 
-            // tabCutoff
+            // tabOptions
             // 
-            this.tabCutoff.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
-            this.tabCutoff.Controls.Add(this.tabHeaderConfig);
-            this.tabCutoff.Controls.Add(this.tabPage2);
-            this.tabCutoff.Controls.Add(this.tabDefaultBrowseFolder);
-            this.tabCutoff.Controls.Add(this.tabMotives);
-            this.tabCutoff.Controls.Add(this.tabModifications);
-            this.tabCutoff.Location = new Point(0, 2);
-            this.tabCutoff.Name = "tabCutoff";
-            this.tabCutoff.SelectedIndex = 0;
-            this.tabCutoff.Size = new Size(504, 323);
-            this.tabCutoff.TabIndex = 0;
+            this.tabOptions.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+            this.tabOptions.Controls.Add(this.tabHeaderConfig);
+            this.tabOptions.Controls.Add(this.tabCutoffValues);
+            this.tabOptions.Controls.Add(this.tabDefaultBrowseFolder);
+            this.tabOptions.Controls.Add(this.tabMotives);
+            this.tabOptions.Controls.Add(this.tabModifications);
+            this.tabOptions.Location = new Point(0, 2);
+            this.tabOptions.Name = "tabOptions";
+            this.tabOptions.SelectedIndex = 0;
+            this.tabOptions.Size = new Size(504, 323);
+            this.tabOptions.TabIndex = 0;
             // 
             // tabHeaderConfig
             // 
             this.tabHeaderConfig.BackColor = Color.GhostWhite;
-            this.tabHeaderConfig.Controls.Add(this.label3);
+            this.tabHeaderConfig.Controls.Add(this.labelModsOutput);
             this.tabHeaderConfig.Controls.Add(this.tboxModsOutput);
             this.tabHeaderConfig.Controls.Add(this.tboxMod);
-            this.tabHeaderConfig.Controls.Add(this.label1);
+            this.tabHeaderConfig.Controls.Add(this.labelMod);
             this.tabHeaderConfig.Controls.Add(this.btnSessionSave);
             this.tabHeaderConfig.Controls.Add(this.labelDescriptionHeaders);
             this.tabHeaderConfig.Controls.Add(this.tboxPRS);
@@ -527,14 +527,14 @@ namespace ProteinPhosphoList.UI
             this.tboxMod.TabIndex = 11;
             this.tboxMod.TabStop = false;
             // 
-            // label1
+            // labelMod
             // 
-            this.label1.AutoSize = true;
-            this.label1.Location = new Point(8, 205);
-            this.label1.Name = "label1";
-            this.label1.Size = new Size(109, 13);
-            this.label1.TabIndex = 10;
-            this.label1.Text = "General Modifications";
+            this.labelMod.AutoSize = true;
+            this.labelMod.Location = new Point(8, 205);
+            this.labelMod.Name = "labelMod";
+            this.labelMod.Size = new Size(109, 13);
+            this.labelMod.TabIndex = 10;
+            this.labelMod.Text = "General Modifications";
             // 
             // btnSessionSave
             // 
@@ -621,16 +621,16 @@ namespace ProteinPhosphoList.UI
             this.labelAccessions.TabIndex = 1;
             this.labelAccessions.Text = "Protein Accessions:";
             // 
-            // tabPage2
+            // tabCutoffValues
             // 
-            this.tabPage2.BackColor = Color.GhostWhite;
-            this.tabPage2.Controls.Add(this.gBoxAmbiguity);
-            this.tabPage2.Location = new Point(4, 22);
-            this.tabPage2.Name = "tabPage2";
-            this.tabPage2.Padding = new Padding(3);
-            this.tabPage2.Size = new Size(496, 297);
-            this.tabPage2.TabIndex = 1;
-            this.tabPage2.Text = "Cutoff Values";
+            this.tabCutoffValues.BackColor = Color.GhostWhite;
+            this.tabCutoffValues.Controls.Add(this.gBoxAmbiguity);
+            this.tabCutoffValues.Location = new Point(4, 22);
+            this.tabCutoffValues.Name = "tabCutoffValues";
+            this.tabCutoffValues.Padding = new Padding(3);
+            this.tabCutoffValues.Size = new Size(496, 297);
+            this.tabCutoffValues.TabIndex = 1;
+            this.tabCutoffValues.Text = "Cutoff Values";
             // 
             // gBoxAmbiguity
             // 
@@ -844,7 +844,7 @@ namespace ProteinPhosphoList.UI
             this.chbMotives.TabIndex = 4;
             this.chbMotives.Text = "Create Motives";
             this.chbMotives.UseVisualStyleBackColor = true;
-            this.chbMotives.CheckedChanged += new EventHandler(this.chbMotives_CheckedChanged_1);
+            this.chbMotives.CheckedChanged += new EventHandler(this.chbMotives_CheckedChanged);
             // 
             // lblPivot
             // 
@@ -876,7 +876,7 @@ namespace ProteinPhosphoList.UI
             this.chbOnlyFirstOcc.TabIndex = 1;
             this.chbOnlyFirstOcc.Text = "Use only the first occurence of the peptide in a protein";
             this.chbOnlyFirstOcc.UseVisualStyleBackColor = true;
-            this.chbOnlyFirstOcc.CheckedChanged += new EventHandler(this.checkBox1_CheckedChanged);
+            this.chbOnlyFirstOcc.CheckedChanged += new EventHandler(this.chbOnlyFirstOcc_CheckedChanged);
             // 
             // chbOnlyFirstAcc
             // 
@@ -942,14 +942,14 @@ namespace ProteinPhosphoList.UI
             this.tboxModsOutput.TabIndex = 13;
             this.tboxModsOutput.TabStop = false;
             // 
-            // label3
+            // labelModsOutput
             // 
-            this.label3.AutoSize = true;
-            this.label3.Location = new Point(8, 242);
-            this.label3.Name = "label3";
-            this.label3.Size = new Size(119, 13);
-            this.label3.TabIndex = 14;
-            this.label3.Text = "Modifications of Interest";
+            this.labelModsOutput.AutoSize = true;
+            this.labelModsOutput.Location = new Point(8, 242);
+            this.labelModsOutput.Name = "labelModsOutput";
+            this.labelModsOutput.Size = new Size(119, 13);
+            this.labelModsOutput.TabIndex = 14;
+            this.labelModsOutput.Text = "Modifications of Interest";
             // 
             // OptionsDialog
             // 
@@ -960,7 +960,7 @@ namespace ProteinPhosphoList.UI
             this.Controls.Add(this.btnExit);
             this.Controls.Add(this.btnSave);
             this.Controls.Add(this.btnChange);
-            this.Controls.Add(this.tabCutoff);
+            this.Controls.Add(this.tabOptions);
             this.Icon = (Icon)resources.GetObject("$this.Icon");
             this.MaximizeBox = false;
             this.MaximumSize = new Size(800, 394);
@@ -971,10 +971,10 @@ namespace ProteinPhosphoList.UI
             this.Text = "Options";
             this.FormClosing += new FormClosingEventHandler(this.OptionsDialog_FormClosing);
             this.Load += new EventHandler(this.OptionsDialog_Load);
-            this.tabCutoff.ResumeLayout(false);
+            this.tabOptions.ResumeLayout(false);
             this.tabHeaderConfig.ResumeLayout(false);
             this.tabHeaderConfig.PerformLayout();
-            this.tabPage2.ResumeLayout(false);
+            this.tabCutoffValues.ResumeLayout(false);
             this.gBoxAmbiguity.ResumeLayout(false);
             this.gBoxAmbiguity.PerformLayout();
             this.tabDefaultBrowseFolder.ResumeLayout(false);

@@ -13,16 +13,16 @@ namespace ProteinPhosphoList.UI
             this.menuStrip = new System.Windows.Forms.MenuStrip();
             this.fileToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.resetInputToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.toolStripMenuItem3 = new System.Windows.Forms.ToolStripSeparator();
+            this.fileToolStripSeparator = new System.Windows.Forms.ToolStripSeparator();
             this.exitToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.toolsToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.browsePositionAccessionMapsToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.toolStripMenuItem1 = new System.Windows.Forms.ToolStripSeparator();
+            this.toolsToolStripSeparator = new System.Windows.Forms.ToolStripSeparator();
             this.optionsToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.helpToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.viewHelpToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.troubleshootToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.toolStripMenuItem2 = new System.Windows.Forms.ToolStripSeparator();
+            this.helpToolStripSeparator = new System.Windows.Forms.ToolStripSeparator();
             this.aboutToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.tabPanel = new System.Windows.Forms.TabControl();
             this.tabRunSettings = new System.Windows.Forms.TabPage();
@@ -64,9 +64,9 @@ namespace ProteinPhosphoList.UI
             this.btnSubmit = new System.Windows.Forms.Button();
             this.dataGridViewMotives = new System.Windows.Forms.DataGridView();
             this.backgroundWorker = new System.ComponentModel.BackgroundWorker();
-            this.flowLayoutPanel1 = new System.Windows.Forms.FlowLayoutPanel();
+            this.flowLayoutPanelFilters = new System.Windows.Forms.FlowLayoutPanel();
             this.groupBoxPreFilters = new System.Windows.Forms.GroupBox();
-            this.label1 = new System.Windows.Forms.Label();
+            this.labelAccessionFilter = new System.Windows.Forms.Label();
             this.tbAccessionFilter = new System.Windows.Forms.TextBox();
             this.menuStrip.SuspendLayout();
             this.tabPanel.SuspendLayout();
@@ -80,7 +80,7 @@ namespace ProteinPhosphoList.UI
             this.gboxBasic.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.numericOccurrences)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.dataGridViewMotives)).BeginInit();
-            this.flowLayoutPanel1.SuspendLayout();
+            this.flowLayoutPanelFilters.SuspendLayout();
             this.groupBoxPreFilters.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -123,7 +123,7 @@ namespace ProteinPhosphoList.UI
             // 
             this.fileToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.resetInputToolStripMenuItem,
-            this.toolStripMenuItem3,
+            this.fileToolStripSeparator,
             this.exitToolStripMenuItem});
             this.fileToolStripMenuItem.Name = "fileToolStripMenuItem";
             this.fileToolStripMenuItem.Size = new System.Drawing.Size(37, 20);
@@ -136,10 +136,10 @@ namespace ProteinPhosphoList.UI
             this.resetInputToolStripMenuItem.Text = global::ProteinPhosphoList.Properties.Resources.Reset_Input;
             this.resetInputToolStripMenuItem.Click += new System.EventHandler(this.resetInputToolStripMenuItem_Click);
             // 
-            // toolStripMenuItem3
+            // fileToolStripSeparator
             // 
-            this.toolStripMenuItem3.Name = "toolStripMenuItem3";
-            this.toolStripMenuItem3.Size = new System.Drawing.Size(131, 6);
+            this.fileToolStripSeparator.Name = "fileToolStripSeparator";
+            this.fileToolStripSeparator.Size = new System.Drawing.Size(131, 6);
             // 
             // exitToolStripMenuItem
             // 
@@ -154,7 +154,7 @@ namespace ProteinPhosphoList.UI
             // 
             this.toolsToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.browsePositionAccessionMapsToolStripMenuItem,
-            this.toolStripMenuItem1,
+            this.toolsToolStripSeparator,
             this.optionsToolStripMenuItem});
             this.toolsToolStripMenuItem.Name = "toolsToolStripMenuItem";
             this.toolsToolStripMenuItem.Size = new System.Drawing.Size(48, 20);
@@ -169,10 +169,10 @@ namespace ProteinPhosphoList.UI
             this.browsePositionAccessionMapsToolStripMenuItem.Text = "Browse Position-Accession Maps";
             this.browsePositionAccessionMapsToolStripMenuItem.Click += new System.EventHandler(this.browsePositionAccessionMapsToolStripMenuItem_Click);
             // 
-            // toolStripMenuItem1
+            // toolsToolStripSeparator
             // 
-            this.toolStripMenuItem1.Name = "toolStripMenuItem1";
-            this.toolStripMenuItem1.Size = new System.Drawing.Size(282, 6);
+            this.toolsToolStripSeparator.Name = "toolsToolStripSeparator";
+            this.toolsToolStripSeparator.Size = new System.Drawing.Size(282, 6);
             // 
             // optionsToolStripMenuItem
             // 
@@ -186,7 +186,7 @@ namespace ProteinPhosphoList.UI
             this.helpToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.viewHelpToolStripMenuItem,
             this.troubleshootToolStripMenuItem,
-            this.toolStripMenuItem2,
+            this.helpToolStripSeparator,
             this.aboutToolStripMenuItem});
             this.helpToolStripMenuItem.Name = "helpToolStripMenuItem";
             this.helpToolStripMenuItem.Size = new System.Drawing.Size(44, 20);
@@ -209,10 +209,10 @@ namespace ProteinPhosphoList.UI
             this.troubleshootToolStripMenuItem.Text = global::ProteinPhosphoList.Properties.Resources.Troubleshoot;
             this.troubleshootToolStripMenuItem.Click += new System.EventHandler(this.troubleshootToolStripMenuItem_Click);
             // 
-            // toolStripMenuItem2
+            // helpToolStripSeparator
             // 
-            this.toolStripMenuItem2.Name = "toolStripMenuItem2";
-            this.toolStripMenuItem2.Size = new System.Drawing.Size(170, 6);
+            this.helpToolStripSeparator.Name = "helpToolStripSeparator";
+            this.helpToolStripSeparator.Size = new System.Drawing.Size(170, 6);
             // 
             // aboutToolStripMenuItem
             // 
@@ -418,7 +418,7 @@ namespace ProteinPhosphoList.UI
             // tabFilters
             // 
             this.tabFilters.BackColor = System.Drawing.Color.GhostWhite;
-            this.tabFilters.Controls.Add(this.flowLayoutPanel1);
+            this.tabFilters.Controls.Add(this.flowLayoutPanelFilters);
             this.tabFilters.Location = new System.Drawing.Point(4, 22);
             this.tabFilters.Name = "tabFilters";
             this.tabFilters.Padding = new System.Windows.Forms.Padding(3);
@@ -694,18 +694,18 @@ namespace ProteinPhosphoList.UI
             this.backgroundWorker.ProgressChanged += new System.ComponentModel.ProgressChangedEventHandler(this.backgroundWorker_ProgressChanged);
             this.backgroundWorker.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(this.backgroundWorker_RunWorkerCompleted);
             // 
-            // flowLayoutPanel1
+            // flowLayoutPanelFilters
             // 
-            this.flowLayoutPanel1.Controls.Add(this.groupBoxPreFilters);
-            this.flowLayoutPanel1.Location = new System.Drawing.Point(-1, -1);
-            this.flowLayoutPanel1.Name = "flowLayoutPanel1";
-            this.flowLayoutPanel1.Size = new System.Drawing.Size(646, 396);
-            this.flowLayoutPanel1.TabIndex = 0;
+            this.flowLayoutPanelFilters.Controls.Add(this.groupBoxPreFilters);
+            this.flowLayoutPanelFilters.Location = new System.Drawing.Point(-1, -1);
+            this.flowLayoutPanelFilters.Name = "flowLayoutPanelFilters";
+            this.flowLayoutPanelFilters.Size = new System.Drawing.Size(646, 396);
+            this.flowLayoutPanelFilters.TabIndex = 0;
             // 
             // groupBoxPreFilters
             // 
             this.groupBoxPreFilters.Controls.Add(this.tbAccessionFilter);
-            this.groupBoxPreFilters.Controls.Add(this.label1);
+            this.groupBoxPreFilters.Controls.Add(this.labelAccessionFilter);
             this.groupBoxPreFilters.Location = new System.Drawing.Point(3, 3);
             this.groupBoxPreFilters.Name = "groupBoxPreFilters";
             this.groupBoxPreFilters.Size = new System.Drawing.Size(643, 100);
@@ -713,14 +713,14 @@ namespace ProteinPhosphoList.UI
             this.groupBoxPreFilters.TabStop = false;
             this.groupBoxPreFilters.Text = "Pre-run filters";
             // 
-            // label1
+            // labelAccessionFilter
             // 
-            this.label1.AutoSize = true;
-            this.label1.Location = new System.Drawing.Point(7, 20);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(56, 13);
-            this.label1.TabIndex = 0;
-            this.label1.Text = "Accession";
+            this.labelAccessionFilter.AutoSize = true;
+            this.labelAccessionFilter.Location = new System.Drawing.Point(7, 20);
+            this.labelAccessionFilter.Name = "labelAccessionFilter";
+            this.labelAccessionFilter.Size = new System.Drawing.Size(56, 13);
+            this.labelAccessionFilter.TabIndex = 0;
+            this.labelAccessionFilter.Text = "Accession";
             // 
             // tbAccessionFilter
             // 
@@ -759,7 +759,7 @@ namespace ProteinPhosphoList.UI
             this.gboxBasic.PerformLayout();
             ((System.ComponentModel.ISupportInitialize)(this.numericOccurrences)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.dataGridViewMotives)).EndInit();
-            this.flowLayoutPanel1.ResumeLayout(false);
+            this.flowLayoutPanelFilters.ResumeLayout(false);
             this.groupBoxPreFilters.ResumeLayout(false);
             this.groupBoxPreFilters.PerformLayout();
             this.ResumeLayout(false);
@@ -792,12 +792,12 @@ namespace ProteinPhosphoList.UI
         private System.Windows.Forms.ToolStripMenuItem browsePositionAccessionMapsToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem toolsToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem helpToolStripMenuItem;
-        private System.Windows.Forms.ToolStripSeparator toolStripMenuItem1;
-        private System.Windows.Forms.ToolStripSeparator toolStripMenuItem2;
+        private System.Windows.Forms.ToolStripSeparator toolsToolStripSeparator;
+        private System.Windows.Forms.ToolStripSeparator helpToolStripSeparator;
         private System.Windows.Forms.ToolStripMenuItem fileToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem exitToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem resetInputToolStripMenuItem;
-        private System.Windows.Forms.ToolStripSeparator toolStripMenuItem3;
+        private System.Windows.Forms.ToolStripSeparator fileToolStripSeparator;
         private System.Windows.Forms.ToolStripMenuItem optionsToolStripMenuItem;
         private System.ComponentModel.BackgroundWorker backgroundWorker;
         private System.Windows.Forms.ToolStripMenuItem viewHelpToolStripMenuItem;
@@ -824,9 +824,9 @@ namespace ProteinPhosphoList.UI
         private System.Windows.Forms.Button btnBrowseBackground;
         private System.Windows.Forms.CheckBox cboxColumnChooser;
         private System.Windows.Forms.TabPage tabFilters;
-        private System.Windows.Forms.FlowLayoutPanel flowLayoutPanel1;
+        private System.Windows.Forms.FlowLayoutPanel flowLayoutPanelFilters;
         private System.Windows.Forms.GroupBox groupBoxPreFilters;
         private System.Windows.Forms.TextBox tbAccessionFilter;
-        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.Label labelAccessionFilter;
     }
 }
