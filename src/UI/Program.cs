@@ -295,8 +295,7 @@ namespace ProteinPhosphoList.UI
 
         public DialogResult showFormatInformationMessage(string message)
         {
-            DialogResult result = DialogResult.Yes;
-            result = MessageBox.Show(message,
+            DialogResult result = MessageBox.Show(message,
                                     Properties.Resources.Format_Information,
                                     MessageBoxButtons.YesNo,
                                     MessageBoxIcon.Question,
@@ -686,7 +685,7 @@ namespace ProteinPhosphoList.UI
                 }
             };
             // Grid controls belong to the UI thread, so the fill is marshalled there.
-            dataGridViewMotives.Invoke((Action)fillGrid);
+            dataGridViewMotives.Invoke(fillGrid);
         }
 
         private void fillBackgroundCombo()
@@ -845,7 +844,6 @@ namespace ProteinPhosphoList.UI
                                 Properties.Resources.Operation_failed,
                                 MessageBoxButtons.OK,
                                 MessageBoxIcon.Error);
-                this.resultListCreated = false;
             }
             catch (Exception e) {
                 this.resultListCreated = false;
@@ -959,23 +957,23 @@ namespace ProteinPhosphoList.UI
             // With several files dropped, each one goes to the box its extension fits, and a later
             // file of the same kind replaces an earlier one.
             string[] filenames = (string[])e.Data.GetData(DataFormats.FileDrop);
-            bool valid1 = false;
-            bool valid2 = false;
+            bool databaseFound = false;
+            bool inputFileFound = false;
 
             foreach (var filename in filenames)
             {
                 if (this.validDatabase(filename))
                 {
-                    valid1 = true;
+                    databaseFound = true;
                 }
                 else if (this.validInputFile(filename))
                 {
-                    valid2 = true;
+                    inputFileFound = true;
                 }
             }
 
             // The drop is allowed if at least one file is a database or an input file.
-            if (e.Data.GetDataPresent(DataFormats.FileDrop, false) && (valid1 || valid2))
+            if (e.Data.GetDataPresent(DataFormats.FileDrop, false) && (databaseFound || inputFileFound))
             {
                 e.Effect = DragDropEffects.All;
             }
@@ -1111,7 +1109,6 @@ namespace ProteinPhosphoList.UI
             request.ProtocolVersion = HttpVersion.Version10;
             request.Method = "POST";
             request.ContentType = "multipart/form-data; boundary=" + boundary;
-            request.Method = "POST";
             request.KeepAlive = true;
             request.Credentials = System.Net.CredentialCache.DefaultCredentials;
 
