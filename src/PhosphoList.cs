@@ -119,7 +119,7 @@ namespace ProteinPhosphoList
                         // Example: under key 2, a peptide with 3 localized positions counts
                         // ceil(3/2) = 2, and one with none counts 1. Key 0 is never stored, so the
                         // divisor is never zero.
-                        phosphoPeptidesCounter += (int)Math.Ceiling((float)localizedSites / (float)modifierDivider);
+                        phosphoPeptidesCounter += (int)Math.Ceiling((float)localizedSites / modifierDivider);
                     }
                 }
                 count += phosphoPeptidesCounter;
@@ -290,17 +290,7 @@ namespace ProteinPhosphoList
         {
 
             int activeRow = 1;
-            string statRow = "A";
-            string activeColumn = "D";
             int activeLocSiteRow = 1;
-            string locSiteRow = "A";
-            string locSiteColumn = "C";
-
-            int activeTooLongAccessionRow = 1;
-            int activeTooLongAccessionColumn = 2;
-            string tooLongAccessionRow = "A";
-            string tooLongAccessionColumn = "B";
-            string tooLongAccessionColumn2 = "B";
 
             // integer columns
             List<string> intColumns = new List<string>() { "Score", "Peptide Start in Protein", "Rank", "Search Engine Rank", "# Missed Cleavages", "Charge", "First Scan", "Last Scan" };
@@ -376,7 +366,6 @@ namespace ProteinPhosphoList
                         }
 
                         string peptideSequence = pair.Key.Sequence;
-                        string peptideSequenceInData = pair.Key.ToString();
                         // Every start of the peptide in the protein is returned. With no match,
                         // this accession gets no row and no peptide registration.
                         List<int> indices = Helper.indexOfAll(tempProtein.sequence, peptideSequence);
@@ -399,8 +388,7 @@ namespace ProteinPhosphoList
                         Dictionary<int, float> posProbabilityMap = new Dictionary<int, float>();
                         float sumProbabilities = 0;
                         List<short> locPositions = new List<short>();
-                        Dictionary<string, float> sitesMap = new Dictionary<string, float>();
-                        sitesMap = parseSites(pair.Key.Modifications, ref probabilityMap, ref posProbabilityMap);
+                        Dictionary<string, float> sitesMap = parseSites(pair.Key.Modifications, ref probabilityMap, ref posProbabilityMap);
 
                         if (indices.Count > 0)
                         {
@@ -585,7 +573,6 @@ namespace ProteinPhosphoList
                         proteins.TryGetValue(accession, out tempProtein);
 
                         string peptideSequence = peptide.Sequence;
-                        string peptideSequenceInData = peptide.ToString();
                         List<int> indices = Helper.indexOfAll(tempProtein.sequence, peptideSequence);
 
                         bool duplicateFound = false;
@@ -599,8 +586,7 @@ namespace ProteinPhosphoList
                         Dictionary<int, float> posProbabilityMap = new Dictionary<int, float>();
                         float sumProbabilities = 0;
                         List<short> locPositions = new List<short>();
-                        Dictionary<string, float> sitesMap = new Dictionary<string, float>();
-                        sitesMap = parseSites(peptide.Modifications, ref probabilityMap, ref posProbabilityMap);
+                        Dictionary<string, float> sitesMap = parseSites(peptide.Modifications, ref probabilityMap, ref posProbabilityMap);
 
                         if (indices.Count > 0)
                         {
@@ -1639,13 +1625,11 @@ namespace ProteinPhosphoList
          */
         private string findProtein(string accession, string databasePath, out string proteinName)
         {
-            bool reversed = false;
             // Spaces are removed and the REV_ prefix is stripped before lookup. The database file
             // is opened anew on every call.
             accession = accession.Replace(" ", ""); // remove whitespaces
             if (accession.StartsWith("REV_"))
             {
-                reversed = true;
                 accession = Regex.Replace(accession, "^REV_", "");
             }
 
@@ -1743,8 +1727,7 @@ namespace ProteinPhosphoList
 
             }
 
-            string retString = protein;
-            return retString;
+            return protein;
         }
 
         /*
@@ -1770,7 +1753,6 @@ namespace ProteinPhosphoList
                         string key = tempMod.AA.ToString() + "(" + i + ")";
                         // The key is the residue plus its slot index, such as "S(5)".
                         float value = tempMod.Probability;
-                        int tempInt = i;
 
                         // map both positions of a site and its probability
                         sitesMap.Add(key, value);
@@ -1785,14 +1767,14 @@ namespace ProteinPhosphoList
                                 probabilityMap.Remove(key);
                                 probabilityMap.Add(key, value);
 
-                                posProbabilityMap.Remove(tempInt);
-                                posProbabilityMap.Add(tempInt, value);
+                                posProbabilityMap.Remove(i);
+                                posProbabilityMap.Add(i, value);
                             }
                         }
                         else
                         {
                             probabilityMap.Add(key, value);
-                            posProbabilityMap.Add(tempInt, value);
+                            posProbabilityMap.Add(i, value);
                         }
                     }
                 }
