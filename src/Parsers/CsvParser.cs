@@ -154,8 +154,6 @@ namespace ProteinPhosphoList.Parsers
 
                     if (!currentLine.Equals("") && !currentSite.Equals(""))
                     {
-                        string[] peptideInstances = currentMod.Split(';');
-
                         Modification[] modArray;
                         List<Modification[]> addMods = new List<Modification[]>();
 

@@ -167,8 +167,6 @@ namespace ProteinPhosphoList.Parsers
                     // neither to peptides nor to proteins.
                     if (!currentLine.Equals("") && !currentSite.Equals(""))
                     {
-                        string[] peptideInstances = currentMod.Split(';');
-
                         addMods = new List<Modification[]>();
 
                         if (ptmRs)

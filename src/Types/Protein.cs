@@ -137,22 +137,22 @@ namespace ProteinPhosphoList.Types
         public bool addPeptide(int pos, Peptide pep)
         {
             bool output = false;
-            List<Peptide> Peptides_list = new List<Peptide>();
-            if(Peptides.TryGetValue(pos, out Peptides_list))
+            List<Peptide> peptidesOnPosition;
+            if(Peptides.TryGetValue(pos, out peptidesOnPosition))
             {
-                if (!Peptides_list.Contains(pep))
+                if (!peptidesOnPosition.Contains(pep))
                 {
                     Peptides.Remove(pos);
-                    Peptides_list.Add(pep);
-                    Peptides.Add(pos, Peptides_list);
+                    peptidesOnPosition.Add(pep);
+                    Peptides.Add(pos, peptidesOnPosition);
                     output = true;
                 }
 
             }
             else
             {
-                Peptides_list = new List<Peptide>() { pep };
-                Peptides.Add(pos, Peptides_list);
+                peptidesOnPosition = new List<Peptide>() { pep };
+                Peptides.Add(pos, peptidesOnPosition);
                 output = true;
             }
             return output;
