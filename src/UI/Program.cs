@@ -141,14 +141,11 @@ namespace ProteinPhosphoList.UI
         {
             string entryLocation = System.Windows.Forms.Application.StartupPath;
             DirectoryInfo rootFolder = new DirectoryInfo(entryLocation);
-            DirectoryInfo directory;
-
-            directory = rootFolder;
-            this.paMapsPath = Path.Combine(directory.FullName, "PositionAccessionMaps");
+            this.paMapsPath = Path.Combine(rootFolder.FullName, "PositionAccessionMaps");
             if (!Directory.Exists(paMapsPath)) {
                 Directory.CreateDirectory(paMapsPath);
             }
-            this.tempPath = Path.Combine(directory.FullName, "Temp");
+            this.tempPath = Path.Combine(rootFolder.FullName, "Temp");
             if (!Directory.Exists(tempPath)) {
                 Directory.CreateDirectory(tempPath);
             }
