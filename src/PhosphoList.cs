@@ -366,6 +366,7 @@ namespace ProteinPhosphoList
                         }
 
                         string peptideSequence = pair.Key.Sequence;
+                        string peptideSequenceInData = pair.Key.ToString();
                         // Every start of the peptide in the protein is returned. With no match,
                         // this accession gets no row and no peptide registration.
                         List<int> indices = Helper.indexOfAll(tempProtein.sequence, peptideSequence);
@@ -573,6 +574,7 @@ namespace ProteinPhosphoList
                         proteins.TryGetValue(accession, out tempProtein);
 
                         string peptideSequence = peptide.Sequence;
+                        string peptideSequenceInData = peptide.ToString();
                         List<int> indices = Helper.indexOfAll(tempProtein.sequence, peptideSequence);
 
                         bool duplicateFound = false;
